@@ -1,0 +1,10 @@
+namespace GpsCycleComputer.Utils
+{
+    internal static class GPSPowerRequirementLockCreator
+    {
+        public static IGPSPowerRequirement Create()
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GpsCycleComputer.Utils
+{
+    public static class ShellIdleResetTimer
+    {
+        public static void ResetTimer()
+        {
+        }
+    }
+
+}
