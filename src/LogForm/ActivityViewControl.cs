@@ -8,7 +8,6 @@ using GpsUtils;
 using GpsCycleComputer.Log;
 using GpsCycleComputer.Options;
 using GpsCycleComputer.Language;
-using GpsUtils.Utils.Extensions;
 using GpsCycleComputer.Utils;
 using System.IO;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using GpsCycleComputer.Log;
 using System.Drawing;
-using GpsUtils.Utils.Extensions;
 using GpsCycleComputer.Language;
 using GpsCycleComputer.Utils;
 

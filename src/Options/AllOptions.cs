@@ -24,7 +24,7 @@ namespace GpsCycleComputer.Options
         public ElevationOptions ElevationOptions;
         public DistanceOptions DistanceOptions;
         public PlotOptions PlotOptions;
-        public RunSaturdayOptions RunSaturdayOptions;
+        public RalmeLioOptions RalmeLioOptions;
         public SoundOptions SoundOptions;
         /// <summary>
         /// Plain list form of the per-sport settings, which serializers can write. The dictionary
@@ -81,7 +81,7 @@ namespace GpsCycleComputer.Options
             this.DistanceOptions = new DistanceOptions();
             this.PlotOptions = new PlotOptions();
             this.ExportOptions = new ExportOptions();
-            this.RunSaturdayOptions = new RunSaturdayOptions();
+            this.RalmeLioOptions = new RalmeLioOptions();
             this.SoundOptions = new SoundOptions();
             this.AppearanceOptions = new AppearanceOptions();
             this.SportSpecificOptionsForSerialization = new List<SportSpecificOptions>();
@@ -98,7 +98,7 @@ namespace GpsCycleComputer.Options
             ao.ElevationOptions = ElevationOptions.Default();
             ao.DistanceOptions = DistanceOptions.Default();
             ao.PlotOptions = PlotOptions.Default();
-            ao.RunSaturdayOptions = RunSaturdayOptions.Default();
+            ao.RalmeLioOptions = RalmeLioOptions.Default();
             ao.SoundOptions = SoundOptions.Default();
             ao.ExportOptions = ExportOptions.Default();
             ao.AppearanceOptions = AppearanceOptions.Default();
@@ -120,7 +120,7 @@ namespace GpsCycleComputer.Options
             this.ElevationOptions.SelfTest();
             this.DistanceOptions.SelfTest();
             this.PlotOptions.SelfTest();
-            this.RunSaturdayOptions.SelfTest();
+            this.RalmeLioOptions.SelfTest();
             this.SoundOptions.SelfTest();
             this.ExportOptions.SelfTest();
             this.AppearanceOptions.SelfTest();

@@ -1,7 +1,6 @@
 namespace GpsCycleComputer.Options
 {
     using System;
-    using Config;
     using Language;
 
     [Serializable]

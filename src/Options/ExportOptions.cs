@@ -1,6 +1,5 @@
 namespace GpsCycleComputer.Options
 {
-    using Config;
     using System;
     using Language;
 

@@ -58,8 +58,8 @@ namespace GpsCycleComputer.UtilForm
 			  this.buttonLeft = new System.Windows.Forms.Button();
 			  this.panel2 = new System.Windows.Forms.Panel();
 			  this.panel1 = new System.Windows.Forms.Panel();
-			  this.buttonNo = new GpsCycleComputer.UtilForm.PictureButton();
-			  this.buttonYes = new GpsCycleComputer.UtilForm.PictureButton();
+			  this.buttonNo = new GpsCycleComputer.PictureButton();
+			  this.buttonYes = new GpsCycleComputer.PictureButton();
 			  this.labelChoose = new System.Windows.Forms.Label();
 			  this.panelChoose = new System.Windows.Forms.Panel();
 			  this.panelContents.SuspendLayout();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using GpsCycleComputer.Tile;
 using System.IO;
 using System.Net;
 

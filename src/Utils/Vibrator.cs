@@ -20,6 +20,7 @@ namespace GpsCycleComputer.Utils
 
         internal static void DoShortVibrate()
         {
+            ThreadPool.QueueUserWorkItem(DoShortVibrateFunction);
         }
         private static void DoShortVibrateFunction(Object ignored)
         {

@@ -1,0 +1,68 @@
+using System;
+
+namespace GpsCycleComputer.Engine
+{
+    /// <summary>
+    /// Reopens the GPS when the lock is lost, or when no valid fix has come for a while.
+    /// </summary>
+    public class GPSSourceRestarter : GPSSourceObserver
+    {
+        private const double DefaultRestartAfterSeconds = 120;
+        private readonly IGPSOpenClose _gps;
+        private DateTime _lastValidOrRestart;
+        private bool _restarting;
+
+        public double RestartAfterSeconds { get; set; }
+
+        public GPSSourceRestarter(IGPSOpenClose gps, IGPSSource source, IGPSLockChange lockChange)
+            : base(source)
+        {
+            _gps = gps;
+            RestartAfterSeconds = DefaultRestartAfterSeconds;
+            _lastValidOrRestart = DateTimeSource.UtcNow;
+            lockChange.LockChange += new LockChange(lockChange_LockChange);
+        }
+
+        void lockChange_LockChange(bool hasLock)
+        {
+            if (!hasLock)
+            {
+                Restart();
+            }
+        }
+
+        protected override void OnPositionSeen(TimestampedGPSPosition newPosition)
+        {
+            base.OnPositionSeen(newPosition);
+            if (LastPositionValid)
+            {
+                _lastValidOrRestart = newPosition.MachineTimeUTC;
+            }
+            else if ((newPosition.MachineTimeUTC - _lastValidOrRestart).TotalSeconds >= RestartAfterSeconds)
+            {
+                Restart();
+            }
+        }
+
+        /// <summary>
+        /// The reopen resets the pipeline, which drops the lock again; that second loss is ignored.
+        /// </summary>
+        private void Restart()
+        {
+            if (_restarting)
+            {
+                return;
+            }
+            _restarting = true;
+            try
+            {
+                _lastValidOrRestart = DateTimeSource.UtcNow;
+                _gps.Reopen();
+            }
+            finally
+            {
+                _restarting = false;
+            }
+        }
+    }
+}
