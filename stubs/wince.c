@@ -126,8 +126,9 @@ static int next_field(char **cursor, double *value)
     char *comma = strchr(start, ',');
     if (comma) { *comma = 0; *cursor = comma + 1; } else *cursor = NULL;
     *value = strtod(start, &end);
+    if (end == start) return 0;
     while (*end == ' ' || *end == '\t' || *end == '\r' || *end == '\n') end++;
-    return end != start && *end == 0;
+    return *end == 0;
 }
 
 DWORD GPSGetPosition(void *device, GPS_POSITION *pos, DWORD maxAge, DWORD flags)
