@@ -372,7 +372,7 @@ namespace GpsCycleComputer
                 ? ConversionTools.ConvertSpeedToLocalUnitPerHourSpeed(position.Speed * MetresPerSecondPerKnot) : 0;
             double average = ConversionTools.ConvertSpeedToLocalUnitPerHourSpeed(total.AverageSpeedMPerSecondExclStops);
             DashboardDial.DrawDashboardArc(g, fore, hasLock ? look.FeatureColor : look.GPSWeakFeatureColor,
-                20, 8, width - 40, 120, sport.MinSpeedForCharting, sport.MaxSpeedForCharting, speed, average,
+                20, 4, width - 40, 110, sport.MinSpeedForCharting, sport.MaxSpeedForCharting, speed, average,
                 delegate(double v) { return v.ToString("0"); });
 
             LapDetails totals = new LapDetails() { TotalDistanceM = total.TotalDistanceM, TotalMovingTimeSeconds = total.TotalMovingTimeSeconds };
@@ -392,7 +392,7 @@ namespace GpsCycleComputer
             using (Brush brush = new SolidBrush(fore))
             {
                 for (int i = 0; i < lines.Count; i++)
-                    g.DrawString(lines[i], font, brush, 6, 132 + i * 19);
+                    g.DrawString(lines[i], font, brush, 6, 116 + i * 18);
             }
         }
 

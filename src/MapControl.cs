@@ -154,9 +154,8 @@ namespace GpsCycleComputer
                     BackBufferGraphics = null;
                 }
 
-                // 16-bit RGB565 suits typical Windows Mobile displays and halves memory against
-                // 32-bit.
-                BackBuffer = new Bitmap(this.Width, this.Height, System.Drawing.Imaging.PixelFormat.Format16bppRgb565);
+                // 32-bit RGB: Mono's GDI+ cannot draw into a 16-bit RGB565 bitmap.
+                BackBuffer = new Bitmap(this.Width, this.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                 BackBufferGraphics = Graphics.FromImage(BackBuffer);
             }
         }

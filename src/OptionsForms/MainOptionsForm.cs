@@ -21,8 +21,8 @@ namespace GpsCycleComputer.OptionsForms
 
         public MainOptionsForm()
         {
-            AddBarButton(null, ">", DockStyle.Right, delegate { container.ShowNext(); });
             AddBarButton(null, "<", DockStyle.Right, delegate { container.ShowPrevious(); });
+            AddBarButton(null, ">", DockStyle.Right, delegate { container.ShowNext(); });
             AddBarButton("homesquare.png", string.Empty, DockStyle.Left, delegate { Close(); });
             FinishLayout();
             BuildPanels();
@@ -58,6 +58,8 @@ namespace GpsCycleComputer.OptionsForms
         private void AddPanel(OptionPage page, IOptionPanel panel)
         {
             panel.Control.Text = LocalText.Get("Settings_" + page);
+            // Pages taller than the screen scroll.
+            ((ScrollableControl)panel.Control).AutoScroll = true;
             // Set after construction, so the panels' own start-up changes do not call back here.
             panel.OptionsParent = this;
             pages.Add(page);
