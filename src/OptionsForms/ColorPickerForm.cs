@@ -15,7 +15,7 @@ namespace GpsCycleComputer.OptionsForms
 
         public ColorPickerForm()
         {
-            listBoxColors = new ListBox() { Dock = DockStyle.Fill };
+            listBoxColors = new ListBox() { Dock = DockStyle.Fill, Font = TextFont };
             foreach (string name in ColorList.ColorNames)
             {
                 listBoxColors.Items.Add(name);

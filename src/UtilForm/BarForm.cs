@@ -16,15 +16,15 @@ namespace GpsCycleComputer.UtilForm
         private readonly Panel separator;
         protected readonly Label Title;
         protected readonly Panel Contents;
+        protected static readonly Font TextFont = new Font("Tahoma", 14F, FontStyle.Regular);
 
         public BarForm()
         {
             SuspendLayout();
-            Font = new Font("Tahoma", 14F, FontStyle.Regular);
             Contents = new Panel() { Dock = DockStyle.Fill };
             separator = new Panel() { Dock = DockStyle.Top, Height = 1 };
             bar = new Panel() { Dock = DockStyle.Top, Height = 40 };
-            Title = new Label() { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft };
+            Title = new Label() { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft, Font = TextFont };
             bar.Controls.Add(Title);
             Controls.Add(Contents);
             Controls.Add(separator);
@@ -47,6 +47,7 @@ namespace GpsCycleComputer.UtilForm
             button.Size = new Size(40, 40);
             button.Dock = dock;
             button.align = 2;
+            button.Font = new Font("Tahoma", 14F, FontStyle.Bold);
             button.Text = text;
             if (image != null)
             {
@@ -107,7 +108,7 @@ namespace GpsCycleComputer.UtilForm
         /// </summary>
         protected Label AddMessage()
         {
-            Label message = new Label() { Dock = DockStyle.Fill, Padding = new Padding(4) };
+            Label message = new Label() { Dock = DockStyle.Fill, Padding = new Padding(4), Font = TextFont };
             Contents.Controls.Add(message);
             return message;
         }
@@ -122,8 +123,8 @@ namespace GpsCycleComputer.UtilForm
             {
                 top = Math.Max(top, c.Bottom + 4);
             }
-            Label label = new Label() { Text = caption, Location = new Point(4, top), Size = new Size(232, 27) };
-            TextBox box = new TextBox() { Location = new Point(4, top + 28), Width = 232 };
+            Label label = new Label() { Text = caption, Location = new Point(4, top), Size = new Size(232, 27), Font = TextFont };
+            TextBox box = new TextBox() { Location = new Point(4, top + 28), Width = 232, Font = TextFont };
             if (password)
             {
                 box.PasswordChar = '*';

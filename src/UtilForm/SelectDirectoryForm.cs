@@ -16,7 +16,7 @@ namespace GpsCycleComputer.UtilForm
 
         public SelectDirectoryForm()
         {
-            listBoxFolders = new ListBox() { Dock = DockStyle.Fill };
+            listBoxFolders = new ListBox() { Dock = DockStyle.Fill, Font = TextFont };
             listBoxFolders.Click += new EventHandler(listBoxFolders_Click);
             Contents.Controls.Add(listBoxFolders);
             Title.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Regular);
