@@ -185,6 +185,8 @@ namespace GpsCycleComputer
         internal ActivityDetails Finish()
         {
             refreshTimer.Enabled = false;
+            // The battery watch outlives the pipeline; this screen no longer answers it.
+            pipeline.LowLevelShutdown -= new LowLevelShutdownHandler(pipeline_LowLevelShutdown);
             pipeline.Close();
             pipeline.Dispose();
             finished = true;

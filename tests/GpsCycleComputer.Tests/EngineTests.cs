@@ -143,6 +143,30 @@ namespace GpsCycleComputer.Tests
         }
 
         [Fact]
+        public void BatteryBelowTheThresholdShutsDownOnceAndZeroMeansNever()
+        {
+            Environment.SetEnvironmentVariable("WINCE_BATTERY_PERCENT", "15");
+            try
+            {
+                BatteryLevelShutdownController off = new BatteryLevelShutdownController(0, 20);
+                BatteryLevelShutdownController on = new BatteryLevelShutdownController(20, 20);
+                int shutdowns = 0, offShutdowns = 0, levels = 0;
+                on.LowLevelShutdown += delegate { shutdowns++; };
+                off.LowLevelShutdown += delegate { offShutdowns++; };
+                off.BatteryLevel += delegate(int level) { levels++; };
+                PumpUntil(() => false, 0.5);
+                Assert.Equal(15, on.BatteryPercentLevel);
+                Assert.Equal(1, shutdowns);
+                Assert.Equal(0, offShutdowns);
+                Assert.True(levels > 1);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WINCE_BATTERY_PERCENT", null);
+            }
+        }
+
+        [Fact]
         public void FileLogWritesWhatTheLoaderReplays()
         {
             FakeSource source = new FakeSource();

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using GpsCycleComputer.Language;
@@ -30,6 +31,38 @@ namespace GpsCycleComputer.Tests
                 form.ShowOption(OptionPage.About);
                 pages.ShowNext();
                 Assert.IsType<AllOptionsPanel>(Shown(pages));
+            }
+        }
+
+        [Fact]
+        public void ResetAfterYesPutsEveryOptionBackAndRebuildsThePages()
+        {
+            AllOptions before = AllOptions.Instance;
+            before.DistanceOptions.DistanceUnitsToUse = DistanceOptions.DistanceUnits.Miles;
+            before.CurrentSportType = SportType.Sailing;
+            using (MainOptionsForm form = new MainOptionsForm())
+            using (Timer answer = new Timer() { Interval = 200 })
+            {
+                form.Show();
+                answer.Tick += delegate
+                {
+                    YesNoForm question = Application.OpenForms.OfType<YesNoForm>().FirstOrDefault();
+                    if (question != null)
+                        question.DialogResult = DialogResult.Yes;
+                };
+                SimpleContainerControl oldPages = LogTests.Find<SimpleContainerControl>(form);
+                answer.Start();
+                form.ShowOption(OptionPage.Reset);
+                answer.Stop();
+                Assert.NotSame(before, AllOptions.Instance);
+                Assert.Equal(SportType.RoadCycling, AllOptions.Instance.CurrentSportType);
+                Assert.Equal(DistanceOptions.DistanceUnits.Kilometres, AllOptions.Instance.DistanceOptions.DistanceUnitsToUse);
+                Assert.True(PumpUntil(() => LogTests.Find<SimpleContainerControl>(form) != oldPages, 5));
+                Assert.IsType<AllOptionsPanel>(Shown(LogTests.Find<SimpleContainerControl>(form)));
+                form.ShowOption(OptionPage.Units);
+                ComboBox distance = (ComboBox)typeof(UnitsPanel).GetField("comboBoxDistance", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(LogTests.Find<UnitsPanel>(form));
+                Assert.Equal(LocalText.Get("kilometres"), distance.Text);
             }
         }
 
