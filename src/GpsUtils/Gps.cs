@@ -225,14 +225,7 @@ namespace GpsUtils
         private static bool ParseGga(string[] f, GpsPosition p)
         {
             bool fix = f[6].Length > 0 && f[6] != "0";
-            double lat = 0, lng = 0;
-            bool hasLatLng = fix && Coordinate(f[2], f[3], out lat) && Coordinate(f[4], f[5], out lng);
-            p.LatitudeValid = p.LongitudeValid = hasLatLng;
-            if (hasLatLng)
-            {
-                p.dblLatitude = lat;
-                p.dblLongitude = lng;
-            }
+            SetLatLng(fix, f, 2, p);
             p.FixQuality = fix ? int.Parse(f[6], CultureInfo.InvariantCulture) : 0;
             SetFloat(fix, f[8], ref p.flHorizontalDilutionOfPrecision, ref p.dwValidFields, GpsPosition.GPS_VALID_HORIZONTAL_DILUTION_OF_PRECISION);
             SetFloat(fix, f[9], ref p.flAltitudeWRTSeaLevel, ref p.dwValidFields, GpsPosition.GPS_VALID_ALTITUDE_WRT_SEA_LEVEL);
@@ -253,14 +246,7 @@ namespace GpsUtils
         private static bool ParseRmc(string[] f, GpsPosition p)
         {
             bool active = f[2] == "A";
-            double lat = 0, lng = 0;
-            bool hasLatLng = active && Coordinate(f[3], f[4], out lat) && Coordinate(f[5], f[6], out lng);
-            p.LatitudeValid = p.LongitudeValid = hasLatLng;
-            if (hasLatLng)
-            {
-                p.dblLatitude = lat;
-                p.dblLongitude = lng;
-            }
+            SetLatLng(active, f, 3, p);
             SetFloat(active, f[7], ref p.flSpeed, ref p.dwValidFields, GpsPosition.GPS_VALID_SPEED);
             SetFloat(active, f[8], ref p.flHeading, ref p.dwValidFields, GpsPosition.GPS_VALID_HEADING);
             if (f[1].Length >= 6 && f[9].Length == 6)
@@ -274,6 +260,21 @@ namespace GpsUtils
                 p.dwValidFields |= GpsPosition.GPS_VALID_UTC_TIME;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Latitude, N/S, longitude, E/W from field first on; both invalid without a fix.
+        /// </summary>
+        private static void SetLatLng(bool fix, string[] f, int first, GpsPosition p)
+        {
+            double lat = 0, lng = 0;
+            bool hasLatLng = fix && Coordinate(f[first], f[first + 1], out lat) && Coordinate(f[first + 2], f[first + 3], out lng);
+            p.LatitudeValid = p.LongitudeValid = hasLatLng;
+            if (hasLatLng)
+            {
+                p.dblLatitude = lat;
+                p.dblLongitude = lng;
+            }
         }
 
         /// <summary>
