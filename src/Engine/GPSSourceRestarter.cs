@@ -7,18 +7,15 @@ namespace GpsCycleComputer.Engine
     /// </summary>
     public class GPSSourceRestarter : GPSSourceObserver
     {
-        private const double DefaultRestartAfterSeconds = 120;
+        private const double RestartAfterSeconds = 120;
         private readonly IGPSOpenClose _gps;
         private DateTime _lastValidOrRestart;
         private bool _restarting;
-
-        public double RestartAfterSeconds { get; set; }
 
         public GPSSourceRestarter(IGPSOpenClose gps, IGPSSource source, IGPSLockChange lockChange)
             : base(source)
         {
             _gps = gps;
-            RestartAfterSeconds = DefaultRestartAfterSeconds;
             _lastValidOrRestart = DateTimeSource.UtcNow;
             lockChange.LockChange += new LockChange(lockChange_LockChange);
         }

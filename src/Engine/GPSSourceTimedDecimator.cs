@@ -8,15 +8,15 @@ namespace GpsCycleComputer.Engine
     /// </summary>
     public class GPSSourceTimedDecimator : GPSSourceObserver, IGPSSource
     {
-        private const double DefaultMinimumIntervalSeconds = 0.9;
+        /// <summary>
+        /// A little under the one-second tick, so a tick that comes slightly early still passes.
+        /// </summary>
+        private const double MinimumIntervalSeconds = 0.9;
         private DateTime _lastPassedOn = DateTime.MinValue;
-
-        public double MinimumIntervalSeconds { get; set; }
 
         public GPSSourceTimedDecimator(IGPSSource source)
             : base(source)
         {
-            MinimumIntervalSeconds = DefaultMinimumIntervalSeconds;
         }
 
         protected override void OnPositionSeen(TimestampedGPSPosition newPosition)

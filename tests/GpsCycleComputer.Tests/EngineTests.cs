@@ -121,11 +121,10 @@ namespace GpsCycleComputer.Tests
             source.LoseLock();
             Assert.Equal(1, source.Reopens);
 
-            restarter.RestartAfterSeconds = 60;
             DateTime now = DateTimeSource.UtcNow;
-            source.Emit(now.AddSeconds(30), null, false);
+            source.Emit(now.AddSeconds(100), null, false);
             Assert.Equal(1, source.Reopens);
-            source.Emit(now.AddSeconds(61), null, false);
+            source.Emit(now.AddSeconds(121), null, false);
             Assert.Equal(2, source.Reopens);
         }
 
