@@ -19,6 +19,8 @@ def coordinate(value, positive, negative, width):
 track, device = sys.argv[1], sys.argv[2]
 with open(device, "w") as out:
     for line in open(track):
+        if line.startswith("#"):
+            continue
         f = (line.strip().split(",") + [""] * 5)[:5]
         now = datetime.datetime.utcnow()
         hhmmss, ddmmyy = now.strftime("%H%M%S.00"), now.strftime("%d%m%y")

@@ -60,7 +60,8 @@ namespace GpsCycleComputer.Tests
             Assert.Equal(21801, y);
             Assert.Equal(Path.Combine(AllOptions.Instance.FileLocations.MapsFilesDirectory, "16/32767/21801.png"),
                 map.TilePath(16, x, y).Replace('\\', '/'));
-            Assert.Equal("http://tile.openstreetmap.org/mapnik/16/32767/21801.png", MapUtil.TileUrl("Mapnik", 16, x, y));
+            MapTileServerList.Instance.ServerPairList[1].Value = "http://127.0.0.1:9/mapnik/";
+            Assert.Equal("http://127.0.0.1:9/mapnik/16/32767/21801.png", MapUtil.TileUrl("Mapnik", 16, x, y));
         }
 
         [Fact]

@@ -31,6 +31,9 @@ namespace GpsCycleComputer.Tests
             AllOptions.Instance.FileLocations.PhotosFilesDirectory = Path.Combine(Folder, "Photos");
             AllOptions.Instance.SelfTest();
             MapTileServerList.Instance = MapTileServerList.Default();
+            // No test reaches an outside tile server: every entry points at a closed local port.
+            foreach (ServerPair server in MapTileServerList.Instance.ServerPairList)
+                server.Value = "http://127.0.0.1:9/";
             ActivityLog.Instance = ActivityLog.Default();
         }
 
