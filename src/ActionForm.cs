@@ -327,8 +327,22 @@ namespace GpsCycleComputer
 
         private void ApplyLockColors(bool hasLock)
         {
+            ApplyColors(ForeColorFor(hasLock), BackColorFor(hasLock));
+        }
+
+        /// <summary>
+        /// The normal colours while the GPS has a lock, the "GPS weak" ones without.
+        /// </summary>
+        private static Color ForeColorFor(bool hasLock)
+        {
             AppearanceOptions look = AllOptions.Instance.AppearanceOptions;
-            ApplyColors(hasLock ? look.ForeColor : look.GPSWeakForeColor, hasLock ? look.BackColor : look.GPSWeakBackColor);
+            return hasLock ? look.ForeColor : look.GPSWeakForeColor;
+        }
+
+        private static Color BackColorFor(bool hasLock)
+        {
+            AppearanceOptions look = AllOptions.Instance.AppearanceOptions;
+            return hasLock ? look.BackColor : look.GPSWeakBackColor;
         }
 
         private void RefreshDisplay()
@@ -356,8 +370,8 @@ namespace GpsCycleComputer
         {
             AppearanceOptions look = AllOptions.Instance.AppearanceOptions;
             bool hasLock = pipeline.HasLock;
-            Color fore = hasLock ? look.ForeColor : look.GPSWeakForeColor;
-            g.Clear(hasLock ? look.BackColor : look.GPSWeakBackColor);
+            Color fore = ForeColorFor(hasLock);
+            g.Clear(BackColorFor(hasLock));
             SportSpecificOptions sport = AllOptions.Instance.CurrentSportOptions;
 
             GeneralStatistics total = Activity.Statistics;
@@ -430,10 +444,8 @@ namespace GpsCycleComputer
         {
             if (currentChart == null)
                 return;
-            AppearanceOptions look = AllOptions.Instance.AppearanceOptions;
-            bool hasLock = pipeline.HasLock;
-            Color fore = hasLock ? look.ForeColor : look.GPSWeakForeColor;
-            Color back = hasLock ? look.BackColor : look.GPSWeakBackColor;
+            Color fore = ForeColorFor(pipeline.HasLock);
+            Color back = BackColorFor(pipeline.HasLock);
             int width = Math.Max(1, chart.Width);
             int height = Math.Max(1, chart.Height);
             using (Bitmap buffer = new Bitmap(width, height))
