@@ -11,6 +11,7 @@ namespace GpsCycleComputer.Engine
         private readonly IGPSOpenClose _gps;
         private DateTime _lastValidOrRestart;
         private bool _restarting;
+        private bool _lockLost;
 
         public GPSSourceRestarter(IGPSOpenClose gps, IGPSSource source, IGPSLockChange lockChange)
             : base(source)
@@ -20,18 +21,24 @@ namespace GpsCycleComputer.Engine
             lockChange.LockChange += new LockChange(lockChange_LockChange);
         }
 
+        /// <summary>
+        /// The loss is reported from inside the lock stage, so the reopen waits for the position
+        /// that stage passes on once it is done.
+        /// </summary>
         void lockChange_LockChange(bool hasLock)
         {
-            if (!hasLock)
-            {
-                Restart();
-            }
+            _lockLost = !hasLock && !_restarting;
         }
 
         protected override void OnPositionSeen(TimestampedGPSPosition newPosition)
         {
             base.OnPositionSeen(newPosition);
-            if (LastPositionValid)
+            if (_lockLost)
+            {
+                _lockLost = false;
+                Restart();
+            }
+            else if (LastPositionValid)
             {
                 _lastValidOrRestart = newPosition.MachineTimeUTC;
             }

@@ -33,6 +33,7 @@ namespace GpsCycleComputer.UtilForm
             AutoScaleMode = AutoScaleMode.Dpi;
             ClientSize = new Size(240, 320);
             Location = new Point(0, 0);
+            ControlBox = false;
             MinimizeBox = false;
             ResumeLayout(false);
         }

@@ -114,18 +114,43 @@ namespace GpsCycleComputer.Tests
         }
 
         [Fact]
-        public void RestarterReopensTheGpsWhenTheLockIsLostOrFixesStop()
+        public void LosingTheFixReopensTheGpsOnceAndTheLockAndRecordingReturnAfterTheGap()
         {
-            FakeSource source = new FakeSource();
-            GPSSourceRestarter restarter = new GPSSourceRestarter(source, source, source);
-            source.LoseLock();
-            Assert.Equal(1, source.Reopens);
+            // The stages joined as GPSPipeline joins them.
+            FakeSource engine = new FakeSource();
+            GPSSourceWithLock lockStage = new GPSSourceWithLock(engine, 3);
+            new GPSSourceRestarter(engine, lockStage, lockStage);
+            Activity activity = new Activity(new GPSSourceTimedDecimator(lockStage), null, null);
+            int recorded = 0;
+            activity.ActivityChange += delegate(IActivity a, ActivityChangeType type, DateTime t) { if (type == ActivityChangeType.TrackPoint) recorded++; };
 
             DateTime now = DateTimeSource.UtcNow;
+            for (int i = 0; i < 60; i++)
+            {
+                bool inGap = i >= 8 && i < 20;
+                engine.Emit(now.AddSeconds(i), inGap ? new GpsPosition() : Fix(51 + Step * i, 0, 10, 0), false);
+                if (i == 19)
+                {
+                    Assert.False(lockStage.HasLock);
+                    Assert.Equal(1, engine.Reopens);
+                }
+            }
+            Assert.True(lockStage.HasLock);
+            Assert.Equal(1, engine.Reopens);
+            // The lock comes with the third fix on each side of the gap.
+            Assert.Equal(6 + 38, recorded);
+        }
+
+        [Fact]
+        public void RestarterReopensTheGpsWhenNoValidFixComesForTwoMinutes()
+        {
+            FakeSource source = new FakeSource();
+            new GPSSourceRestarter(source, source, source);
+            DateTime now = DateTimeSource.UtcNow;
             source.Emit(now.AddSeconds(100), null, false);
-            Assert.Equal(1, source.Reopens);
+            Assert.Equal(0, source.Reopens);
             source.Emit(now.AddSeconds(121), null, false);
-            Assert.Equal(2, source.Reopens);
+            Assert.Equal(1, source.Reopens);
         }
 
         [Fact]

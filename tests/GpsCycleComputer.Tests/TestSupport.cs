@@ -113,7 +113,6 @@ namespace GpsCycleComputer.Tests
 
         public void Emit(TimestampedGPSPosition p) { PositionSeen(p); }
         public void Emit(DateTime t, GpsPosition p, bool hasLock) { PositionSeen(new TimestampedGPSPosition(t, p) { HasLock = hasLock }); }
-        public void LoseLock() { LockChange(false); }
         public int Open() { return 1; }
         public void Close() { }
         public void Reopen() { Reopens++; if (Reset != null) Reset(); }
