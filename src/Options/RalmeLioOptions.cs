@@ -3,13 +3,12 @@ using System;
 namespace GpsCycleComputer.Options
 {
     /// <summary>
-    /// The upload service account, and the address of the service.
+    /// The upload service account, and the address of the service; an empty address leaves the
+    /// service proxy's own.
     /// </summary>
     [Serializable]
     public class RalmeLioOptions
     {
-        public const string DefaultServiceUrl = "http://www.runsaturday.example/runsaturday/navmisync.asmx";
-
         public string UserName { get; set; }
         public string Password { get; set; }
         public bool AutoUpload { get; set; }
@@ -22,14 +21,14 @@ namespace GpsCycleComputer.Options
 
         public static RalmeLioOptions Default()
         {
-            return new RalmeLioOptions() { UserName = string.Empty, Password = string.Empty, ServiceUrl = DefaultServiceUrl };
+            return new RalmeLioOptions() { UserName = string.Empty, Password = string.Empty, ServiceUrl = string.Empty };
         }
 
         public void SelfTest()
         {
-            if (string.IsNullOrEmpty(ServiceUrl))
+            if (ServiceUrl == null)
             {
-                ServiceUrl = DefaultServiceUrl;
+                ServiceUrl = string.Empty;
             }
         }
     }

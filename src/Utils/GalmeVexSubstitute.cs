@@ -4,15 +4,18 @@ using GpsCycleComputer.Options;
 namespace GpsCycleComputer.Utils
 {
     /// <summary>
-    /// Calls the upload service (LanratraSync) at the address kept in the account options, with
-    /// the account in the credentials header.
+    /// Calls the upload service (LanratraSync), at the address kept in the account options when
+    /// they hold one, with the account in the credentials header.
     /// </summary>
     public static class GalmeVexSubstitute
     {
         private static LanratraSync CreateClient(string userName, string password)
         {
             LanratraSync client = new LanratraSync();
-            client.Url = AllOptions.Instance.RalmeLioOptions.ServiceUrl;
+            if (!string.IsNullOrEmpty(AllOptions.Instance.RalmeLioOptions.ServiceUrl))
+            {
+                client.Url = AllOptions.Instance.RalmeLioOptions.ServiceUrl;
+            }
             client.UploadTrackCredentialsValue = new UploadTrackCredentials() { UserName = userName, SecretKey = password };
             return client;
         }
