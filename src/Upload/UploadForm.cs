@@ -37,9 +37,10 @@ namespace GpsCycleComputer.Upload
             {
                 case State.Init:
                     // The upload runs on a pool thread so the form keeps repainting. Controls are
-                    // only touched here, on the UI thread.
-                    System.Threading.ThreadPool.QueueUserWorkItem(DoUpload);
+                    // only touched here, on the UI thread. Started is set first, so it cannot
+                    // overwrite the end state of an upload that finishes at once.
                     CurrentState = State.Started;
+                    System.Threading.ThreadPool.QueueUserWorkItem(DoUpload);
                     Cursor.Current = Cursors.WaitCursor;
                     labelMessage.Text = Language.LocalText.Get("Sendingtoserver");
                     break;

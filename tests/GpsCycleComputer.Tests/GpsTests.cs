@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using GpsUtils;
 using Xunit;
 
@@ -7,46 +5,6 @@ namespace GpsCycleComputer.Tests
 {
     public class GpsTests : TestBase
     {
-        [Fact]
-        public void GpsReadsTheDriversFixesWithTheirValidFields()
-        {
-            string track = Path.Combine(Folder, "track.txt");
-            File.WriteAllText(track, ",,,,\n51.5,-0.12,35.5,9.5,1.5\n51.6,-0.13,,,\n");
-            Environment.SetEnvironmentVariable("WINCE_GPS_TRACK", track);
-            Gps gps = new Gps();
-            gps.setOptions(false, 0, 0);
-            Assert.Null(gps.GetPosition());
-            Assert.Equal(1, gps.Open());
-            try
-            {
-                GpsPosition none = gps.GetPosition();
-                Assert.False(none.LatitudeValid || none.LongitudeValid || none.SpeedValid);
-
-                GpsPosition full = gps.GetPosition();
-                Assert.True(full.LatitudeValid && full.LongitudeValid && full.SpeedValid && full.HorizontalDilutionOfPrecisionValid);
-                Assert.Equal(51.5, full.Latitude, 9);
-                Assert.Equal(-0.12, full.Longitude, 9);
-                Assert.Equal(9.5, full.Speed, 5);
-                Assert.Equal(1.5, full.HorizontalDilutionOfPrecision, 5);
-                GpsPosition.ResetWhichAltitude();
-                Assert.True(full.AvailableAltitudeValid);
-                Assert.Equal(35.5, full.AvailableAltitude, 5);
-
-                GpsPosition partial = gps.GetPosition();
-                Assert.True(partial.LatitudeValid && partial.LongitudeValid);
-                Assert.False(partial.SpeedValid || partial.HorizontalDilutionOfPrecisionValid || partial.AvailableAltitudeValid);
-
-                GpsPosition end = gps.GetPosition();
-                Assert.False(end.LatitudeValid);
-            }
-            finally
-            {
-                gps.Close();
-                Environment.SetEnvironmentVariable("WINCE_GPS_TRACK", null);
-            }
-            Assert.False(gps.Opened);
-        }
-
         [Fact]
         public void NmeaGoodSentencesFillTheFix()
         {

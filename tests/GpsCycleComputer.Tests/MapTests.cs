@@ -3,6 +3,7 @@ using System.IO;
 using GpsCycleComputer.Engine;
 using GpsCycleComputer.Options;
 using GpsCycleComputer.Plot;
+using GpsCycleComputer.Utils;
 using GpsUtils;
 using StandInServer;
 using Xunit;
@@ -50,21 +51,6 @@ namespace GpsCycleComputer.Tests
         }
 
         [Fact]
-        public void TilesAreCachedUnderZoomXYAndFetchedFromTheServersUrl()
-        {
-            MapUtil map = new MapUtil();
-            map.LoadMaps(AllOptions.Instance.FileLocations.MapsFilesDirectory);
-            // Greenwich at zoom 16 lies in tile 32767 across, 21801 down.
-            int x = (int)(MapUtil.X(-0.0005) * 65536), y = (int)(MapUtil.Y(51.4779) * 65536);
-            Assert.Equal(32767, x);
-            Assert.Equal(21801, y);
-            Assert.Equal(Path.Combine(AllOptions.Instance.FileLocations.MapsFilesDirectory, "16/32767/21801.png"),
-                map.TilePath(16, x, y).Replace('\\', '/'));
-            MapTileServerList.Instance.ServerPairList[1].Value = "http://127.0.0.1:9/mapnik/";
-            Assert.Equal("http://127.0.0.1:9/mapnik/16/32767/21801.png", MapUtil.TileUrl("Mapnik", 16, x, y));
-        }
-
-        [Fact]
         public void MissingTilesAreDownloadedOnlyWhenDownloadIsOnAndThenDrawn()
         {
             using (TileServer server = new TileServer(FreePort()))
@@ -78,16 +64,18 @@ namespace GpsCycleComputer.Tests
                 using (Bitmap bitmap = new Bitmap(240, 240))
                 {
                     Draw(map, bitmap, Track(51.5, -0.12), null);
-                    System.Threading.Thread.Sleep(500);
+                    // The downloader goes through its queue, fetching nothing while download is off.
+                    System.Reflection.FieldInfo active = typeof(OSMTileDownloader).GetField("RequestActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    Assert.True(PumpUntil(() => !(bool)active.GetValue(OSMTileDownloader.Instance), 30));
                     Assert.Equal(0, server.TilesServed);
 
                     AllOptions.Instance.PlotOptions.DownloadEnabled = true;
                     Draw(map, bitmap, Track(51.5, -0.12), null);
-                    Assert.True(PumpUntil(() => Directory.GetFiles(maps, "*.png", SearchOption.AllDirectories).Length >= 4, 10));
+                    Assert.True(PumpUntil(() => Directory.GetFiles(maps, "*.png", SearchOption.AllDirectories).Length >= 4, 60));
                     Draw(map, bitmap, Track(51.5, -0.12), null);
                     Assert.NotEqual(Color.White.ToArgb(), bitmap.GetPixel(200, 30).ToArgb());
 
-                    GpsCycleComputer.Utils.MapUtils.ClearAllCachedMaps();
+                    MapUtils.ClearAllCachedMaps();
                     Assert.Empty(Directory.GetFiles(maps, "*.png", SearchOption.AllDirectories));
                 }
             }

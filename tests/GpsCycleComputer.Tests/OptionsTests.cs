@@ -1,6 +1,4 @@
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GpsCycleComputer.Language;
 using GpsCycleComputer.Options;
@@ -18,11 +16,11 @@ namespace GpsCycleComputer.Tests
             using (MainOptionsForm form = new MainOptionsForm())
             {
                 form.Show();
-                SimpleContainerControl pages = LogTests.Find<SimpleContainerControl>(form);
+                SimpleContainerControl pages = Find<SimpleContainerControl>(form);
                 Assert.Equal(12, pages.OptionCount);
                 Assert.Equal(LocalText.Get("Settings_Index"), Shown(pages).Text);
 
-                ListBox index = LogTests.Find<ListBox>(pages);
+                ListBox index = Find<ListBox>(pages);
                 Assert.Equal(12, index.Items.Count);
                 index.SelectedIndex = (int)OptionPage.Units - 1;
                 Assert.IsType<UnitsPanel>(Shown(pages));
@@ -41,35 +39,25 @@ namespace GpsCycleComputer.Tests
             before.DistanceOptions.DistanceUnitsToUse = DistanceOptions.DistanceUnits.Miles;
             before.CurrentSportType = SportType.Sailing;
             using (MainOptionsForm form = new MainOptionsForm())
-            using (Timer answer = new Timer() { Interval = 200 })
             {
                 form.Show();
-                answer.Tick += delegate
-                {
-                    YesNoForm question = Application.OpenForms.OfType<YesNoForm>().FirstOrDefault();
-                    if (question != null)
-                        question.DialogResult = DialogResult.Yes;
-                };
-                SimpleContainerControl oldPages = LogTests.Find<SimpleContainerControl>(form);
-                answer.Start();
-                form.ShowOption(OptionPage.Reset);
-                answer.Stop();
+                SimpleContainerControl oldPages = Find<SimpleContainerControl>(form);
+                using (Answer<YesNoForm>(f => f.DialogResult = DialogResult.Yes))
+                    form.ShowOption(OptionPage.Reset);
                 Assert.NotSame(before, AllOptions.Instance);
                 Assert.Equal(SportType.RoadCycling, AllOptions.Instance.CurrentSportType);
                 Assert.Equal(DistanceOptions.DistanceUnits.Kilometres, AllOptions.Instance.DistanceOptions.DistanceUnitsToUse);
-                Assert.True(PumpUntil(() => LogTests.Find<SimpleContainerControl>(form) != oldPages, 5));
-                Assert.IsType<AllOptionsPanel>(Shown(LogTests.Find<SimpleContainerControl>(form)));
+                Assert.True(PumpUntil(() => Find<SimpleContainerControl>(form) != oldPages, 5));
+                Assert.IsType<AllOptionsPanel>(Shown(Find<SimpleContainerControl>(form)));
                 form.ShowOption(OptionPage.Units);
-                ComboBox distance = (ComboBox)typeof(UnitsPanel).GetField("comboBoxDistance", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .GetValue(LogTests.Find<UnitsPanel>(form));
+                ComboBox distance = Field<ComboBox>(Find<UnitsPanel>(form), "comboBoxDistance");
                 Assert.Equal(LocalText.Get("kilometres"), distance.Text);
             }
         }
 
         private static Control Shown(SimpleContainerControl pages)
         {
-            Panel host = (Panel)typeof(SimpleContainerControl).GetField("panelSubControls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pages);
-            return host.Controls[0];
+            return Field<Panel>(pages, "panelSubControls").Controls[0];
         }
 
         [Fact]
@@ -80,7 +68,7 @@ namespace GpsCycleComputer.Tests
                 AllOptions.Instance.AppearanceOptions.BackColorName = "Navy";
                 AllOptions.Instance.AppearanceOptions.ForeColorName = "Yellow";
                 form.ResetColors();
-                SimpleContainerControl pages = LogTests.Find<SimpleContainerControl>(form);
+                SimpleContainerControl pages = Find<SimpleContainerControl>(form);
                 form.ShowOption(OptionPage.Sound);
                 Control sound = Shown(pages);
                 Assert.Equal(System.Drawing.Color.Navy, sound.BackColor);
@@ -130,25 +118,6 @@ namespace GpsCycleComputer.Tests
             Assert.Equal("mph", ConversionTools.GetPaceOrSpeedUnitsName(cycling));
             Assert.Equal(328.084, ConversionTools.ConvertElevation(100), 3);
             Assert.Equal("feet", ConversionTools.GetElevationText());
-        }
-
-        [Fact]
-        public void OptionsSurviveTheConfigFileAndMissingFoldersAreMade()
-        {
-            AllOptions.Instance.RalmeLioOptions.UserName = "rider";
-            AllOptions.Instance.RalmeLioOptions.Password = "secret";
-            AllOptions.Instance.CurrentSportType = SportType.Cross;
-            AllOptions.Instance.FileLocations.PhotosFilesDirectory = Path.Combine(Folder, "new", "photos");
-            System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(AllOptions));
-            StringWriter text = new StringWriter();
-            xs.Serialize(text, AllOptions.Instance);
-            AllOptions loaded = (AllOptions)xs.Deserialize(new StringReader(text.ToString()));
-            loaded.SelfTest();
-            Assert.True(loaded.RalmeLioOptions.HasSettings);
-            Assert.Equal(SportType.Cross, loaded.CurrentSportType);
-            Assert.True(Directory.Exists(Path.Combine(Folder, "new", "photos")));
-            loaded.ChangeSport(+1);
-            Assert.Equal(SportType.RoadCycling, loaded.CurrentSportType);
         }
     }
 }

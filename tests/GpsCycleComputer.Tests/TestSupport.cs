@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GpsCycleComputer.Engine;
@@ -21,10 +23,19 @@ namespace GpsCycleComputer.Tests
     {
         protected readonly string Folder;
 
+        static TestBase()
+        {
+            // An exception in an event handler fails the test, where Mono would wait on its error dialog.
+            Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e) { throw e.Exception; };
+        }
+
         protected TestBase()
         {
             Folder = Path.Combine(Path.GetTempPath(), "gcc-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
+            // The program keeps its settings and log beside the exe; each test starts without them.
+            File.Delete(AllOptions.GetConfigPath());
+            File.Delete(ActivityLog.GetConfigPath());
             AllOptions.Instance = AllOptions.Default();
             AllOptions.Instance.FileLocations.IoFilesDirectory = Path.Combine(Folder, "Activities");
             AllOptions.Instance.FileLocations.MapsFilesDirectory = Path.Combine(Folder, "Maps");
@@ -63,6 +74,76 @@ namespace GpsCycleComputer.Tests
                 Thread.Sleep(20);
             }
             return true;
+        }
+
+        /// <summary>Raises a control's event the way a tap or a choice does, e.g. "OnClick".</summary>
+        internal static void Raise(Control control, string onEvent)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(EventArgs) }, null)
+                .Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        internal static void Click(Control control)
+        {
+            Raise(control, "OnClick");
+        }
+
+        /// <summary>A field of the object, declared in its class or a base class.</summary>
+        internal static T Field<T>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); ; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+        }
+
+        /// <summary>Calls one of Program's own static methods.</summary>
+        internal static void CallProgram(string method, params object[] args)
+        {
+            typeof(StartForm).Assembly.GetType("GpsCycleComputer.Program")
+                .GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        /// <summary>
+        /// While the returned timer runs, answer is called once on each form of type T that is
+        /// shown, as a user answers a dialog.
+        /// </summary>
+        internal static System.Windows.Forms.Timer Answer<T>(Action<T> answer) where T : Form
+        {
+            List<T> answered = new List<T>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (T form in Application.OpenForms.OfType<T>().ToList())
+                {
+                    if (form.Visible && !answered.Contains(form))
+                    {
+                        answered.Add(form);
+                        answer(form);
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>The text of a dialog's message.</summary>
+        internal static string Message(Form dialog)
+        {
+            return Find<Label>(dialog).Text;
+        }
+
+        internal static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         /// <summary>

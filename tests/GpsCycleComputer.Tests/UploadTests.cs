@@ -1,8 +1,12 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
-using GpsCycleComputer.lanratraWeb;
+using System.Windows.Forms;
+using GpsCycleComputer.Language;
+using GpsCycleComputer.Log;
+using GpsCycleComputer.LogForm;
 using GpsCycleComputer.Options;
-using GpsCycleComputer.Utils;
+using GpsCycleComputer.OptionsForms;
+using GpsCycleComputer.UtilForm;
 using StandInServer;
 using Xunit;
 
@@ -12,6 +16,7 @@ namespace GpsCycleComputer.Tests
     {
         private readonly SyncServer server;
         private readonly string uploads;
+        private readonly List<string> messages = new List<string>();
 
         public UploadTests()
         {
@@ -22,29 +27,68 @@ namespace GpsCycleComputer.Tests
             AllOptions.Instance.RalmeLioOptions.ServiceUrl = "http://127.0.0.1:" + server.Port + "/sync.asmx";
         }
 
-        [Fact]
-        public void AGoodAccountUploadsTheFileAndARefusedOneDoesNot()
+        private void UploadFromTheTools(ActivityDetails details)
         {
-            byte[] file = { 1, 2, 3, 250 };
-            LanratraUploadDataResult result = GalmeVexSubstitute.UploadUsingPassword("rider", "secret", "Cycling", "Road", Convert.ToBase64String(file));
-            Assert.True(result.Success);
-            Assert.Equal(1, result.NumUploaded);
-            Assert.Equal(new[] { 1 }, result.UploadedIds);
-            Assert.Equal(file, File.ReadAllBytes(Path.Combine(uploads, "1.lanratra")));
-
-            LanratraUploadDataResult refused = GalmeVexSubstitute.UploadUsingPassword("rider", "wrong", "Cycling", "Road", Convert.ToBase64String(file));
-            Assert.False(refused.Success);
-            Assert.False(string.IsNullOrEmpty(refused.ErrorMessage));
-            Assert.Single(Directory.GetFiles(uploads));
+            using (ToolsForm tools = new ToolsForm() { ActivityDetails = details })
+            using (Answer<ErrorForm>(f => { messages.Add(Message(f)); f.Close(); }))
+            {
+                tools.Show();
+                Click(Field<Control>(tools, "pictureButtonUpload"));
+            }
         }
 
         [Fact]
-        public void ValidatePasswordAsksTheService()
+        public void TheToolsUploadTheActivityFileAndMarkItSentOnlyWithAnAccount()
         {
-            Assert.True(GalmeVexSubstitute.ValidatePassword("rider", "secret"));
-            Assert.False(GalmeVexSubstitute.ValidatePassword("rider", "wrong"));
-            server.Dispose();
-            Assert.ThrowsAny<Exception>(() => GalmeVexSubstitute.ValidatePassword("rider", "secret"));
+            ActivityDetails details = RecordActivity("ride", 4, null);
+            UploadFromTheTools(details);
+            Assert.Equal(new[] { LocalText.Get("Noprofileconfigured") }, messages);
+            Assert.False(details.SentToServer);
+            Assert.False(Directory.Exists(uploads) && Directory.GetFiles(uploads).Length > 0);
+
+            AllOptions.Instance.RalmeLioOptions.UserName = "rider";
+            AllOptions.Instance.RalmeLioOptions.Password = "secret";
+            UploadFromTheTools(details);
+            Assert.Equal(LocalText.Get("Activityuploaded"), messages[1]);
+            Assert.True(details.SentToServer);
+            Assert.Equal(1, details.ServerID);
+            Assert.Equal(File.ReadAllBytes(details.LanratraPath), File.ReadAllBytes(Path.Combine(uploads, "1.lanratra")));
+        }
+
+        [Fact]
+        public void LinkingAnAccountKeepsItOnlyWhenTheServiceAcceptsIt()
+        {
+            Queue<string[]> tries = new Queue<string[]>(new[] { new[] { "rider", "wrong" }, new[] { "rider", "secret" }, new[] { "other", "secret" } });
+            using (MainOptionsForm form = new MainOptionsForm())
+            using (Answer<ErrorForm>(f => { messages.Add(Message(f)); f.Close(); }))
+            using (Answer<GalmeVexForm>(f =>
+            {
+                string[] account = tries.Dequeue();
+                f.UserName = account[0];
+                f.Password = account[1];
+                Click(Field<Control>(f, "ButtonYes"));
+                if (f.DialogResult == DialogResult.None)
+                    Click(Field<Control>(f, "ButtonNo"));
+            }))
+            {
+                form.Show();
+                form.ShowOption(OptionPage.Profile);
+                Control link = Field<Control>(Find<ProfileOptionPanel>(form), "linkLabelChange");
+                RalmeLioOptions account = AllOptions.Instance.RalmeLioOptions;
+
+                Click(link);
+                Assert.Equal(new[] { LocalText.Get("AccountRefused") }, messages);
+                Assert.False(account.HasSettings);
+
+                Click(link);
+                Assert.Equal("rider", account.UserName);
+                Assert.Equal("secret", account.Password);
+
+                server.Dispose();
+                Click(link);
+                Assert.Equal(LocalText.Get("ServiceUnreachable"), messages[1]);
+                Assert.Equal("rider", account.UserName);
+            }
         }
     }
 }
