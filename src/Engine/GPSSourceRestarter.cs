@@ -10,7 +10,6 @@ namespace GpsCycleComputer.Engine
         private const double RestartAfterSeconds = 120;
         private readonly IGPSOpenClose _gps;
         private DateTime _lastValidOrRestart;
-        private bool _restarting;
         private bool _lockLost;
 
         public GPSSourceRestarter(IGPSOpenClose gps, IGPSSource source, IGPSLockChange lockChange)
@@ -27,7 +26,7 @@ namespace GpsCycleComputer.Engine
         /// </summary>
         void lockChange_LockChange(bool hasLock)
         {
-            _lockLost = !hasLock && !_restarting;
+            _lockLost = !hasLock;
         }
 
         protected override void OnPositionSeen(TimestampedGPSPosition newPosition)
@@ -35,7 +34,6 @@ namespace GpsCycleComputer.Engine
             base.OnPositionSeen(newPosition);
             if (_lockLost)
             {
-                _lockLost = false;
                 Restart();
             }
             else if (LastPositionValid)
@@ -53,20 +51,9 @@ namespace GpsCycleComputer.Engine
         /// </summary>
         private void Restart()
         {
-            if (_restarting)
-            {
-                return;
-            }
-            _restarting = true;
-            try
-            {
-                _lastValidOrRestart = DateTimeSource.UtcNow;
-                _gps.Reopen();
-            }
-            finally
-            {
-                _restarting = false;
-            }
+            _lastValidOrRestart = DateTimeSource.UtcNow;
+            _gps.Reopen();
+            _lockLost = false;
         }
     }
 }
