@@ -65,8 +65,7 @@ namespace GpsCycleComputer.Tests
                 {
                     Draw(map, bitmap, Track(51.5, -0.12), null);
                     // The downloader goes through its queue, fetching nothing while download is off.
-                    System.Reflection.FieldInfo active = typeof(OSMTileDownloader).GetField("RequestActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    Assert.True(PumpUntil(() => !(bool)active.GetValue(OSMTileDownloader.Instance), 30));
+                    Assert.True(PumpUntil(() => !Field<bool>(OSMTileDownloader.Instance, "RequestActive"), 30));
                     Assert.Equal(0, server.TilesServed);
 
                     AllOptions.Instance.PlotOptions.DownloadEnabled = true;

@@ -19,13 +19,7 @@ namespace GpsCycleComputer.Tests
     {
         private static Control Button(Control form, string text)
         {
-            foreach (Control c in form.Controls)
-            {
-                Control found = c is PictureButton && c.Text == text ? c : Button(c, text);
-                if (found != null)
-                    return found;
-            }
-            return null;
+            return Find<PictureButton>(form, b => b.Text == text);
         }
 
         [Fact]

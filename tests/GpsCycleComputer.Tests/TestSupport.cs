@@ -135,11 +135,12 @@ namespace GpsCycleComputer.Tests
             return Find<Label>(dialog).Text;
         }
 
-        internal static T Find<T>(Control parent) where T : Control
+        /// <summary>The first control of type T under parent, of those that match when given.</summary>
+        internal static T Find<T>(Control parent, Func<T, bool> match = null) where T : Control
         {
             foreach (Control c in parent.Controls)
             {
-                T found = c as T ?? Find<T>(c);
+                T found = c is T && (match == null || match((T)c)) ? (T)c : Find<T>(c, match);
                 if (found != null)
                     return found;
             }
