@@ -11,7 +11,6 @@ namespace StandInServer
 {
     public class SyncServer : HttpStandIn
     {
-        private const string ServiceNamespace = "http://www.runsaturday.example";
         private const string SoapNamespace = "http://schemas.xmlsoap.org/soap/envelope/";
         private readonly string accountsFile;
         private readonly string uploadFolder;
@@ -30,8 +29,8 @@ namespace StandInServer
             request.Load(context.Request.InputStream);
             XmlNamespaceManager ns = new XmlNamespaceManager(request.NameTable);
             ns.AddNamespace("soap", SoapNamespace);
-            ns.AddNamespace("s", ServiceNamespace);
             XmlElement call = (XmlElement)request.SelectSingleNode("/soap:Envelope/soap:Body/*", ns);
+            ns.AddNamespace("s", call == null ? string.Empty : call.NamespaceURI);
             bool knownAccount = IsKnownAccount(
                 Text(request, "/soap:Envelope/soap:Header/s:UploadTrackCredentials/s:UserName", ns),
                 Text(request, "/soap:Envelope/soap:Header/s:UploadTrackCredentials/s:SecretKey", ns));
@@ -53,7 +52,7 @@ namespace StandInServer
             }
             string name = call.LocalName;
             byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"" + SoapNamespace
-                + "\"><soap:Body><" + name + "Response xmlns=\"" + ServiceNamespace + "\">" + result + "</" + name
+                + "\"><soap:Body><" + name + "Response xmlns=\"" + call.NamespaceURI + "\">" + result + "</" + name
                 + "Response></soap:Body></soap:Envelope>");
             context.Response.ContentType = "text/xml; charset=utf-8";
             context.Response.ContentLength64 = body.Length;
