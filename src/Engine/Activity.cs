@@ -68,16 +68,7 @@ namespace GpsCycleComputer.Engine
             {
                 GeneralStatistics stats = new GeneralStatistics();
                 foreach (Lap lap in Laps)
-                {
-                    GeneralStatistics s = lap.Statistics;
-                    stats.ElevationGainM += s.ElevationGainM;
-                    stats.ElevationLossM += s.ElevationLossM;
-                    stats.MaxSpeedMPerS = Math.Max(stats.MaxSpeedMPerS, s.MaxSpeedMPerS);
-                    stats.TotalDistanceM += s.TotalDistanceM;
-                    stats.TotalMovingTimeSeconds += s.TotalMovingTimeSeconds;
-                    if (stats.FirstSeenElevationM == null)
-                        stats.FirstSeenElevationM = s.FirstSeenElevationM;
-                }
+                    stats.Add(lap.Statistics);
                 if (_lastPointSeen != null)
                     stats.TotalTimeSeconds = (_lastPointSeen.MachineUTCTimestamp - _startTime).TotalSeconds;
                 return stats;

@@ -81,6 +81,21 @@ namespace GpsCycleComputer.Engine
             }
         }
 
+        /// <summary>
+        /// Adds a part's totals: the sums, the larger max speed, and the part's first elevation
+        /// when none is held yet. Total time is left to the caller.
+        /// </summary>
+        public void Add(GeneralStatistics part)
+        {
+            ElevationGainM += part.ElevationGainM;
+            ElevationLossM += part.ElevationLossM;
+            MaxSpeedMPerS = System.Math.Max(MaxSpeedMPerS, part.MaxSpeedMPerS);
+            TotalDistanceM += part.TotalDistanceM;
+            TotalMovingTimeSeconds += part.TotalMovingTimeSeconds;
+            if (FirstSeenElevationM == null)
+                FirstSeenElevationM = part.FirstSeenElevationM;
+        }
+
         public GeneralStatistics Clone()
         {
             GeneralStatistics newStats = new GeneralStatistics()

@@ -158,19 +158,7 @@ namespace GpsCycleComputer.Engine
             GeneralStatistics statsNew = new GeneralStatistics();
             foreach (Track t in this.Tracks)
             {
-                TrackStatistics s = t.Statistics;
-                statsNew.ElevationGainM += s.ElevationGainM;
-                statsNew.ElevationLossM += s.ElevationLossM;
-                statsNew.MaxSpeedMPerS = Math.Max(statsNew.MaxSpeedMPerS, s.MaxSpeedMPerS);
-                statsNew.TotalDistanceM += s.TotalDistanceM;
-                statsNew.TotalMovingTimeSeconds += s.TotalMovingTimeSeconds;
-                if (null != s.FirstSeenElevationM)
-                {
-                    if (null == statsNew.FirstSeenElevationM)
-                    {
-                        statsNew.FirstSeenElevationM = s.FirstSeenElevationM;
-                    }
-                }
+                statsNew.Add(t.Statistics);
             }
             // Total time spans the whole lap, pauses included, unlike moving time.
             statsNew.TotalTimeSeconds = (this.LastSeenDateTime - this.FirstSeenDateTime).TotalSeconds;
