@@ -13,6 +13,7 @@ namespace GpsCycleComputer.Engine
         GpsPositionHandler _positionSeenHandlers;
         ResetHandler _resetHandlers;
         IGPSPowerRequirement GpsPowerLock;
+        bool _powerLocked;
 
         public GPSEngine(ITickSource tickSource, bool useGcc, int gccComPort, int gccBaudRate)
         {
@@ -64,8 +65,12 @@ namespace GpsCycleComputer.Engine
             }
 
             // The power lock is taken before the port opens and stays held even if the open fails,
-            // until Close releases it.
-            LockPowerState();
+            // until Close releases it; a retry keeps the lock it holds.
+            if (!_powerLocked)
+            {
+                LockPowerState();
+                _powerLocked = true;
+            }
 
             int rc = _gps.Open();
 
@@ -250,6 +255,7 @@ namespace GpsCycleComputer.Engine
             }
             // Cleared so that a second Close does not dispose the same lock again.
             GpsPowerLock = null;
+            _powerLocked = false;
         }
         #endregion
 

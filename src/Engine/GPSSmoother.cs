@@ -84,14 +84,13 @@ namespace GpsCycleComputer.Engine
             {
                 get
                 {
-                    // Valid only with at least requiredValid valid samples; zero or less means
-                    // always valid.
+                    // Valid only with at least requiredValid valid samples, and never with none.
                     if (0 < _requiredValid)
                     {
                         return _numFieldsSeenValid >= _requiredValid;
                     }
 
-                    return true;
+                    return _numFieldsSeenValid > 0;
                 }
             }
         }
@@ -174,7 +173,7 @@ namespace GpsCycleComputer.Engine
             }
             this._capacity = smoothingPeriod;
             // One missing sample in the window is tolerated: with period 5, 4 valid fixes are
-            // enough. Period 1 needs none, so the single value is always valid.
+            // enough. Period 1 needs its one sample to be valid.
             this._requiredValid = smoothingPeriod - 1;
             this._useMedianForElevation = useMedianForElevation;
             this._useMedianForSpeed = useMedianForSpeed;

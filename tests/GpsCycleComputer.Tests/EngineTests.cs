@@ -4,6 +4,7 @@ using System.IO;
 using GpsCycleComputer.Engine;
 using GpsCycleComputer.Utils;
 using GpsUtils;
+using Microsoft.Win32;
 using Xunit;
 
 namespace GpsCycleComputer.Tests
@@ -151,6 +152,35 @@ namespace GpsCycleComputer.Tests
             Assert.Equal(0, source.Reopens);
             source.Emit(now.AddSeconds(121), null, false);
             Assert.Equal(1, source.Reopens);
+        }
+
+        [Fact]
+        public void ARetriedGpsOpenKeepsTheSavedPowerSettingThatCloseRestores()
+        {
+            const string unattended = "System\\CurrentControlSet\\Control\\Power\\State\\Unattended";
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(unattended))
+                key.SetValue("gpd0:", 7, RegistryValueKind.DWord);
+            // No receiver answers on this COM port, so both opens fail.
+            GPSEngine engine = new GPSEngine(new TickSource(), true, 99, 4800);
+            Assert.Equal(0, engine.Open());
+            Assert.Equal(0, engine.Open());
+            engine.Close();
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(unattended))
+                Assert.Equal(7, key.GetValue("gpd0:"));
+        }
+
+        [Fact]
+        public void ASmootherOfOneDoesNotMakeAFixWithoutAPositionValid()
+        {
+            FakeSource source = new FakeSource();
+            GpsSmoother smoother = new GpsSmoother(source, 1, false, false);
+            TimestampedGPSPosition seen = null;
+            smoother.PositionSeen += delegate(TimestampedGPSPosition p) { seen = p; };
+            source.Emit(T0, new GpsPosition(), true);
+            Assert.False(seen.Position.LatitudeValid || seen.Position.LongitudeValid || seen.Position.SpeedValid);
+            source.Emit(T0.AddSeconds(1), Fix(51, 0, 10, 100), true);
+            Assert.True(seen.Position.LatitudeValid);
+            Assert.Equal(51, seen.Position.dblLatitude, 9);
         }
 
         [Fact]
