@@ -68,8 +68,7 @@ namespace GpsCycleComputer.LogForm
                 for (int i = ActivityLog.Instance.Activities.Count - 1; i >= 0; i--)
                 {
                     ActivityDetails d = ActivityLog.Instance.Activities[i];
-                    // Null entries are skipped, which makes row index and log index diverge;
-                    // ItemActivate's index mapping assumes no nulls.
+                    // Null entries are skipped; each row keeps its own log entry for ItemActivate.
                     if (d != null)
                     {
                         List<string> strs = new List<string>(3);
@@ -78,6 +77,7 @@ namespace GpsCycleComputer.LogForm
 
                         ListViewItem item = new ListViewItem(strs.ToArray());
                         item.ImageIndex = (int)d.SportType;
+                        item.Tag = d;
 
                         theListView.Items.Add(item);
                     }
@@ -106,10 +106,7 @@ namespace GpsCycleComputer.LogForm
                 Cursor.Current = Cursors.WaitCursor;
                 using (ActivityViewForm frmView = new ActivityViewForm())
                 {
-                    // Reverses the newest-first order: with 5 rows, selected row 0 maps to log
-                    // entry 4.
-                    int index = theListView.Items.Count - (1 + theListView.SelectedIndices[0]);
-                    frmView.ShowActivity(ActivityLog.Instance.Activities[index]);
+                    frmView.ShowActivity((ActivityDetails)theListView.Items[theListView.SelectedIndices[0]].Tag);
                     // Subscribed only while the dialog is open so edits made in it refresh this
                     // list; removed after the dialog closes.
                     Log.ActivityLog.Instance.Change += new EventHandler(Log_Change);

@@ -247,14 +247,14 @@ namespace GpsCycleComputer.LogForm
         }
 
         /// <summary>
-        /// The dialog result is ignored, so the export runs with whatever name the dialog holds
-        /// even if the user dismissed it.
+        /// The export runs with the name the dialog holds, unless the user dismissed it.
         /// </summary>
         private void pictureButtonGPX_Click(object sender, EventArgs e)
         {
             GpsCycleComputer.UtilForm.EnterFileNameForm newForm = new GpsCycleComputer.UtilForm.EnterFileNameForm();
             newForm.FileName = this.ActivityDetails.FileName + ".gpx";
-            GpsCycleComputer.Utils.FormTools.ShowDialogChild(this, newForm);
+            if (GpsCycleComputer.Utils.FormTools.ShowDialogChild(this, newForm) != DialogResult.OK)
+                return;
             string fullPath = PathBuilder.PathFromDirectoryAndName(AllOptions.Instance.FileLocations.IoFilesDirectory, newForm.FileName);
             try
             {
@@ -277,7 +277,8 @@ namespace GpsCycleComputer.LogForm
         {
             GpsCycleComputer.UtilForm.EnterFileNameForm newForm = new GpsCycleComputer.UtilForm.EnterFileNameForm();
             newForm.FileName = this.ActivityDetails.FileName + ".kml";
-            GpsCycleComputer.Utils.FormTools.ShowDialogChild(this, newForm);
+            if (GpsCycleComputer.Utils.FormTools.ShowDialogChild(this, newForm) != DialogResult.OK)
+                return;
             string fullPath = PathBuilder.PathFromDirectoryAndName(AllOptions.Instance.FileLocations.IoFilesDirectory, newForm.FileName);
             try
             {

@@ -15,6 +15,7 @@ namespace GpsCycleComputer.Utils
         private FileStream fs;
         private StreamWriter wr;
         private int countPointsSinceLastTrkSeg;
+        private bool trkOpened;
         private ActivityDetails activityDetails;
         private List<LanratraLapStartEndParser.LapStartEnd> startEndInfo;
 
@@ -82,7 +83,7 @@ namespace GpsCycleComputer.Utils
                     break;
 
                 case ActivityChangeType.Lap:
-                    writeGPXTrkSegStart(machineUtcTimeOfChange);
+                    writeGPXTrkSegStopAndStart(machineUtcTimeOfChange);
                     break;
 
                 case ActivityChangeType.Resume:
@@ -114,6 +115,7 @@ namespace GpsCycleComputer.Utils
         private void writeGPXTrkHeader(DateTime startTime)
         {
             wr.WriteLine("<trk>");
+            trkOpened = true;
             wr.WriteLine("<name>" + startTime.ToString() + "</name>");
             writeGPXWaypoints();
         }
@@ -153,7 +155,8 @@ namespace GpsCycleComputer.Utils
             // Leaving the open segment untouched here avoids writing a closing tag and a fresh
             // opening tag around an empty segment.
             if (countPointsSinceLastTrkSeg == 0) { return; };
-            writeGPXTrkSegStop();
+            // With no segment open yet (-1) there is nothing to close.
+            if (countPointsSinceLastTrkSeg > 0) { writeGPXTrkSegStop(); };
             writeGPXTrkSegStart(startTime);
         }
 
@@ -192,6 +195,7 @@ namespace GpsCycleComputer.Utils
                 wr.WriteLine("<speed>" + StringUtils.toStringNoCommas(minimalPointRecord.Speed.SpeedMPerS) + "</speed>");
             }
             wr.WriteLine("</trkpt>");
+            if (countPointsSinceLastTrkSeg >= 0) { countPointsSinceLastTrkSeg++; };
         }
 
         public void Dispose()
@@ -207,11 +211,10 @@ namespace GpsCycleComputer.Utils
         {
             if (isDisposing)
             {
-                // The closing tags are written unconditionally on dispose, so the file ends with
-                // one segment and one track closed.
-                writeGPXTrkSegStop();
+                // Only the segment and track that were opened are closed.
+                if (countPointsSinceLastTrkSeg >= 0) { writeGPXTrkSegStop(); };
 
-                wr.WriteLine("</trk>");
+                if (trkOpened) { wr.WriteLine("</trk>"); };
                 wr.Write("</gpx>");
                 wr.Close();
                 fs.Close();

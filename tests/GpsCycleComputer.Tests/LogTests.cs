@@ -18,6 +18,8 @@ namespace GpsCycleComputer.Tests
         {
             RecordActivity("older", 4, null);
             RecordActivity("newer", 11, new Dictionary<int, string> { { 0, "Bridge" } });
+            // An empty entry in the log gets no row, and the rows still open their own activity.
+            ActivityLog.Instance.Activities.Insert(0, null);
             AllOptions.Instance.DistanceOptions.DistanceUnitsToUse = DistanceOptions.DistanceUnits.Miles;
             using (LogForm.LogForm form = new LogForm.LogForm())
             {
@@ -41,10 +43,10 @@ namespace GpsCycleComputer.Tests
         /// dialogs: file names are given with "ride" changed to "out", questions get the reply,
         /// messages are closed.
         /// </summary>
-        private static void RunTools(ActivityDetails details, string button, DialogResult reply = DialogResult.None)
+        private static void RunTools(ActivityDetails details, string button, DialogResult reply = DialogResult.None, DialogResult nameReply = DialogResult.OK)
         {
             using (ToolsForm tools = new ToolsForm() { ActivityDetails = details })
-            using (Answer<EnterFileNameForm>(f => { f.FileName = f.FileName.Replace("ride", "out"); f.DialogResult = DialogResult.OK; }))
+            using (Answer<EnterFileNameForm>(f => { f.FileName = f.FileName.Replace("ride", "out"); f.DialogResult = nameReply; }))
             using (Answer<YesNoForm>(f => f.DialogResult = reply))
             using (Answer<ErrorForm>(f => f.Close()))
             {
@@ -58,6 +60,9 @@ namespace GpsCycleComputer.Tests
         {
             ActivityDetails details = RecordActivity("ride", 6, new Dictionary<int, string> { { 0, "Bridge & tower" } });
             AllOptions.Instance.ExportOptions.IncludeElevationData = true;
+            RunTools(details, "pictureButtonGPX", nameReply: DialogResult.Cancel);
+            RunTools(details, "pictureButtonKML", nameReply: DialogResult.Cancel);
+            Assert.Single(Directory.GetFiles(AllOptions.Instance.FileLocations.IoFilesDirectory));
             RunTools(details, "pictureButtonGPX");
             RunTools(details, "pictureButtonKML");
 
@@ -65,6 +70,10 @@ namespace GpsCycleComputer.Tests
             gpx.Load(Path.Combine(AllOptions.Instance.FileLocations.IoFilesDirectory, "out.gpx"));
             XmlNodeList points = gpx.GetElementsByTagName("trkpt");
             Assert.Equal(6, points.Count);
+            // Each lap is a segment: the lap came before the fourth point.
+            XmlNodeList segments = gpx.GetElementsByTagName("trkseg");
+            Assert.Equal(2, segments.Count);
+            Assert.Equal(3, ((XmlElement)segments[1]).GetElementsByTagName("trkpt").Count);
             Assert.Equal("101", points[1]["ele"].InnerText);
 
             XmlDocument kml = new XmlDocument();
