@@ -130,11 +130,12 @@ namespace GpsCycleComputer.Options
             }
             SportSpecificOptions soTmp;
             var list = GetSportSpecificOptions();
-            // Unlike GetOptionsFor, this adds the default only to the dictionary and not to the
-            // list, so it is not serialized.
+            // Like GetOptionsFor, this adds the default to both the dictionary and the list, so
+            // that it is saved.
             if (!list.TryGetValue(CurrentSportType, out soTmp))
             {
-                list[CurrentSportType] = SportSpecificOptions.Default(CurrentSportType);
+                list[CurrentSportType] = soTmp = SportSpecificOptions.Default(CurrentSportType);
+                SportSpecificOptionsForSerialization.Add(soTmp);
             }
         }
 

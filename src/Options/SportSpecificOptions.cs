@@ -86,7 +86,7 @@ namespace GpsCycleComputer.Options
         }
 
         /// <summary>
-        /// For example, 5 km gives 5000 m, 5 miles gives about 8046.67 m and 1 nautical mile gives
+        /// For example, 5 km gives 5000 m, 5 miles gives about 8046.72 m and 1 nautical mile gives
         /// 1852 m. An unknown unit is treated as kilometres.
         /// </summary>
         public double AutoLapDistanceInM
@@ -100,7 +100,7 @@ namespace GpsCycleComputer.Options
                     case DistanceOptions.DistanceUnits.Knots:
                         return this.AutoLapDistanceInUnits*1852;
                     case DistanceOptions.DistanceUnits.Miles:
-                        return this.AutoLapDistanceInUnits*1609.334;
+                        return this.AutoLapDistanceInUnits*1609.344;
                     default:
                         return this.AutoLapDistanceInUnits*1000;
                 }

@@ -59,9 +59,16 @@ namespace GpsCycleComputer.Tests
                 Assert.Equal(Centre(SportTypeHelper.GetImage(SportType.MountainBiking)), Centre(sport.Image));
             }
 
+            // Settings saved without an entry for the sport get one at load, and it is saved too.
+            AllOptions.Instance.SportSpecificOptionsForSerialization.RemoveAll(o => o.SportType == SportType.MountainBiking);
             CallProgram("SaveSettings");
             AllOptions.Instance = AllOptions.Default();
             CallProgram("LoadSettings");
+            AllOptions.Instance.CurrentSportOptions.AutoLapDistanceInUnits = 3;
+            CallProgram("SaveSettings");
+            AllOptions.Instance = AllOptions.Default();
+            CallProgram("LoadSettings");
+            Assert.Equal(3, AllOptions.Instance.CurrentSportOptions.AutoLapDistanceInUnits);
             Assert.Equal(SportType.MountainBiking, AllOptions.Instance.CurrentSportType);
             Assert.True(AllOptions.Instance.RalmeLioOptions.HasSettings);
             Assert.True(Directory.Exists(photos));
