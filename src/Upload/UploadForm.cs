@@ -128,14 +128,14 @@ namespace GpsCycleComputer.Upload
                     }
                     else
                     {
-                        this.CurrentState = State.Error;
                         this.CompletionMessage = Language.LocalText.Get("Activityskipped");
+                        this.CurrentState = State.Error;
                     }
                 }
                 else
                 {
-                    this.CurrentState = State.Error;
                     this.CompletionMessage = Language.LocalText.Get("Error") + " - " + result.ErrorMessage;
+                    this.CurrentState = State.Error;
                 }
                 // A successful activity passes through ActivityCompleted so a tick can show the
                 // photo-checking message before Completed.
@@ -156,8 +156,8 @@ namespace GpsCycleComputer.Upload
             catch (System.Exception e)
             {
                 GpsUtils.Utils.log.Error("failed to upload activity", e);
-                this.CurrentState = State.Error;
                 this.CompletionMessage = Language.LocalText.Get("Error") + " - " + e.Message;
+                this.CurrentState = State.Error;
             }
         }
 

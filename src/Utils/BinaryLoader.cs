@@ -25,7 +25,7 @@ namespace GpsCycleComputer.Utils
 
         public static string LoadBase64(string filename)
         {
-	    using (FileStream fs = new FileStream(filename, FileMode.Open))			
+	    using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))			
             {
                 using (BinaryReader br = new BinaryReader(fs, Encoding.ASCII))
                 {

@@ -48,7 +48,9 @@ namespace GpsCycleComputer.Tests
 
             AllOptions.Instance.RalmeLioOptions.UserName = "rider";
             AllOptions.Instance.RalmeLioOptions.Password = "secret";
-            UploadFromTheTools(details);
+            // The file is sent while another reader holds it open.
+            using (File.Open(details.LanratraPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                UploadFromTheTools(details);
             Assert.Equal(LocalText.Get("Activityuploaded"), messages[1]);
             Assert.True(details.SentToServer);
             Assert.Equal(1, details.ServerID);
