@@ -91,11 +91,13 @@ namespace GpsCycleComputer
                 else if (align == 3) { x = (int)(this.ClientSize.Width - sz.Width - 1);  }
                 if (pressed)
                 {
-                    e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.BackColor), x, (this.ClientSize.Height - sz.Height) / 2);
+                    using (SolidBrush brush = new SolidBrush(this.BackColor))
+                        e.Graphics.DrawString(this.Text, this.Font, brush, x, (this.ClientSize.Height - sz.Height) / 2);
                 }
                 else
                 {
-                    e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), x, (this.ClientSize.Height - sz.Height) / 2);
+                    using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                        e.Graphics.DrawString(this.Text, this.Font, brush, x, (this.ClientSize.Height - sz.Height) / 2);
                 }
             }
             base.OnPaint(e);

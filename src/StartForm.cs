@@ -102,6 +102,7 @@ namespace GpsCycleComputer
             GpsCycleComputer.OptionsForms.MainOptionsForm f = new GpsCycleComputer.OptionsForms.MainOptionsForm();
             Cursor.Current = Cursors.Default;
             GpsCycleComputer.Utils.FormTools.ShowDialogChild(this, f);
+            f.Dispose();
             // Settings can change the selected sport, so the sport image is refreshed after the
             // dialog closes.
             UpdateSport();

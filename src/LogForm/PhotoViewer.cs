@@ -218,13 +218,14 @@ namespace GpsCycleComputer.LogForm
 
         private void ShowDetailFor(PhotoDetails currentPhotoDetail)
         {
+            Bitmap tempbitmap = null;
             try
             {
                 using (Bitmap source = new Bitmap(currentPhotoDetail.Path))
                 {
                     // Once assigned, this bitmap is owned by pictureBox and disposed when the next
                     // photo replaces it.
-                    Bitmap tempbitmap = new Bitmap(pictureBox.Width, pictureBox.Height);
+                    tempbitmap = new Bitmap(pictureBox.Width, pictureBox.Height);
 
                     using (Graphics g = Graphics.FromImage(tempbitmap))
                     {
@@ -264,7 +265,11 @@ namespace GpsCycleComputer.LogForm
             }
             catch (OutOfMemoryException)
             {
-                // On failure the previous photo stays on screen.
+                // On failure the previous photo stays on screen, and the new bitmap is released.
+                if (tempbitmap != null && tempbitmap != pictureBox.Image)
+                {
+                    tempbitmap.Dispose();
+                }
                 GC.Collect();
                 System.Windows.Forms.MessageBox.Show("Out Of Memory error showing picture " + currentPhotoDetail.Path);
             }
@@ -305,10 +310,12 @@ namespace GpsCycleComputer.LogForm
                 currentPhotoDetail = _details.Photos[currentIndex];
             }
             while (!currentPhotoDetail.FileExists);
+            Image shown = pictureBox.Image;
             this.ShowDetailFor(currentPhotoDetail);
             // Shows the position 1-based and counts all photos, including any whose files are
-            // missing.
-            labelTitle.Text = string.Format("Photo {0}/{1}", currentIndex + 1, _details.Photos.Count);
+            // missing; a photo that failed to show leaves the title of the one still on screen.
+            if (pictureBox.Image != shown)
+                labelTitle.Text = string.Format("Photo {0}/{1}", currentIndex + 1, _details.Photos.Count);
         }
 
         #endregion Methods

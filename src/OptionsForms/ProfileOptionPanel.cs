@@ -169,6 +169,7 @@ namespace GpsCycleComputer.OptionsForms
                 options.Password = dlg.Password;
                 UpdateDisplay();
             }
+            dlg.Dispose();
 
         }
 
@@ -182,14 +183,17 @@ namespace GpsCycleComputer.OptionsForms
 
             try
             {
-                CreateGalmevexUserForm dlg = new CreateGalmevexUserForm();
-
-                FormTools.ShowDialogChild(this, dlg);
+                using (CreateGalmevexUserForm dlg = new CreateGalmevexUserForm())
+                {
+                    FormTools.ShowDialogChild(this, dlg);
+                }
 
                 UpdateDisplay();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GpsUtils.Utils.log.Error("failed to create account", ex);
+                GpsCycleComputer.UtilForm.ErrorForm.ShowError(FindForm(), LocalText.Get("Error") + " - " + ex.Message);
             }
         }
 

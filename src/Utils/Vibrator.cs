@@ -7,7 +7,7 @@ namespace GpsCycleComputer.Utils
     internal static class Vibrator
     {
         /// <summary>
-        /// Drives LED number 1, passed as the device argument, on or off. OffOnBlink is 1 for on
+        /// Drives LED number 1 on or off through the settings-info id (2). OffOnBlink is 1 for on
         /// and 0 for off. The other fields stay zero.
         /// </summary>
         public static void SetVibrate (bool state)
@@ -15,7 +15,7 @@ namespace GpsCycleComputer.Utils
             NLED_SETTINGS_INFO NledSettingsInfo = new NLED_SETTINGS_INFO();
             NledSettingsInfo.LedNum = 1;
             NledSettingsInfo.OffOnBlink = state ? 1 : 0;
-            NLedSetDevice(1, ref NledSettingsInfo);
+            NLedSetDevice(2, ref NledSettingsInfo);
         }
 
         internal static void DoShortVibrate()
