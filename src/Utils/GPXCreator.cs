@@ -69,8 +69,8 @@ namespace GpsCycleComputer.Utils
             writeGPXHeader();
             
             // -1 means no segment has been opened yet, so the first Lap event opens one. 0 means a
-            // segment was just opened, and further segment starts or stop-and-start calls are
-            // skipped until this changes.
+            // segment was just opened, and further Lap or Resume events are skipped until a
+            // track point is counted.
             countPointsSinceLastTrkSeg = -1;
         }
 
@@ -167,9 +167,6 @@ namespace GpsCycleComputer.Utils
 
         private void writeGPXTrkSegStart(DateTime startTime)
         {
-            // Skipped while the open segment has had nothing counted, so back-to-back Lap or
-            // Resume events do not nest an opening tag.
-            if (countPointsSinceLastTrkSeg == 0) { return; };
             wr.WriteLine("<trkseg>");
             countPointsSinceLastTrkSeg = 0;
         }
