@@ -16,13 +16,13 @@ namespace GpsUtils
         /// </summary>
         public struct PlotValue
         {
-            double z;
-            double aa;
-            public double Elevation { get { return z; } set { z = value; } }
-            public double SpeedInUnits { get { return aa; } set { aa = value; } }
+            double elevation;
+            double speedInUnits;
+            public double Elevation { get { return elevation; } set { elevation = value; } }
+            public double SpeedInUnits { get { return speedInUnits; } set { speedInUnits = value; } }
         }
         private Point myStart = new Point(0, 0);
-        private int historyVisable = 200;
+        private int historyVisible = 200;
         private bool overlayGraphs = false;
         private bool scrolling = false;
         private bool showBackgroundValues;
@@ -50,10 +50,10 @@ namespace GpsUtils
             set { scrolling = value; }
         }
 
-        public int HistoryVisable
+        public int HistoryVisible
         {
-            get { return historyVisable; }
-            set { historyVisable = value; }
+            get { return historyVisible; }
+            set { historyVisible = value; }
         }
         /// <summary>
         /// Any click toggles between the stacked and overlaid layouts; the coordinates are ignored.
@@ -84,10 +84,10 @@ namespace GpsUtils
                 using (Font textFont = Font.FromLogFont(lFont))
 
                 {
-                    SizeF heightW = gfx.MeasureString(text1, textFont);
+                    SizeF textSize = gfx.MeasureString(text1, textFont);
                     gfx.DrawString(text1, textFont, fontB,
-                        left ? minX + heightW.Height : maxX - heightW.Height,
-                        left ? minY : minY + heightW.Width,
+                        left ? minX + textSize.Height : maxX - textSize.Height,
+                        left ? minY : minY + textSize.Width,
                         new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip));
                 }
                 using (Font p = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular))
@@ -109,27 +109,27 @@ namespace GpsUtils
             }
             float ratio;
             Font font2 = f;
-            List<Font> ToDispose = new List<Font>();
+            List<Font> toDispose = new List<Font>();
             do
             {
-                SizeF heightW = gfx.MeasureString(value, font2);
+                SizeF textSize = gfx.MeasureString(value, font2);
                 // Scales the font so the text just fits the area, repeating until the scale is
                 // within 5 percent of 1.
-                ratio = Math.Min(area.Width / heightW.Width, area.Height / heightW.Height);
+                ratio = Math.Min(area.Width / textSize.Width, area.Height / textSize.Height);
                 // Every intermediate font is kept in the list so all can be disposed after
                 // drawing, the caller's font excepted.
                 font2 = new Font(font2.Name, font2.Size*ratio, font2.Style);
-                ToDispose.Add(font2);
+                toDispose.Add(font2);
             }
             while (Math.Abs(ratio - 1.0) > 0.05);
             gfx.DrawString(value, font2, b, area, s);
-            ToDispose.ForEach(x => x.Dispose() );
+            toDispose.ForEach(x => x.Dispose() );
         }
 
         private void DrawLabelText( System.Drawing.Graphics gfx, Brush b, Font f, string text, int x, int y, bool above)
         {
-            SizeF heightW = gfx.MeasureString(text, f);
-            gfx.DrawString(text, f, b, x + 1, above ? y - heightW.Height : y);
+            SizeF textSize = gfx.MeasureString(text, f);
+            gfx.DrawString(text, f, b, x + 1, above ? y - textSize.Height : y);
         }
 
         public void DrawGraph(System.Drawing.Graphics gfx,
@@ -140,15 +140,14 @@ namespace GpsUtils
             // With no samples only the localized waiting text is drawn.
             if (valuesCount <= 0)
             {
-                using (Font gottemColorFont = new Font("Arial", (float)8.0, FontStyle.Regular))
+                using (Font waitingFont = new Font("Arial", 8F, FontStyle.Regular))
                 {
                     using (SolidBrush colorB = new SolidBrush(GpsCycleComputer.Options.AllOptions.Instance.AppearanceOptions.ForeColor))
                     {
-                        string WaitingForGPS = GpsCycleComputer.Language.LocalText.Get("WaitingDotDotDot");
-                        SizeF s1 = gfx.MeasureString(WaitingForGPS, gottemColorFont);
-                        gfx.DrawString(WaitingForGPS,
-                            gottemColorFont, colorB,
-                            (float)3.0, (float)5.0);
+                        string waitingText = GpsCycleComputer.Language.LocalText.Get("WaitingDotDotDot");
+                        gfx.DrawString(waitingText,
+                            waitingFont, colorB,
+                            3F, 5F);
                     }
                 }
                 return;
@@ -159,7 +158,7 @@ namespace GpsUtils
                 using (Pen redPen = new Pen(Color.Red))
                 {
                     redPen.Width = 2;
-                    using (Pen blackPen = new Pen(foreColor))
+                    using (Pen forePen = new Pen(foreColor))
                     {
 
                         Rectangle upperGraphRect;
@@ -189,31 +188,31 @@ namespace GpsUtils
                                 upperGraphRect.Height);
                         }
 
-                        int foreIndex = 0;
+                        int firstIndex = 0;
                         // At most one point per pixel column of the chart width is plotted.
                         int numberToPlot = Math.Min(valuesCount, upperGraphRect.Width);
-                        // When scrolling, only the newest historyVisable samples are considered.
+                        // When scrolling, only the newest historyVisible samples are considered.
                         if (scrolling)
                         {
-                            foreIndex = Math.Max(foreIndex,
-                                valuesCount - historyVisable);
+                            firstIndex = Math.Max(firstIndex,
+                                valuesCount - historyVisible);
                             numberToPlot = Math.Min(numberToPlot,
-                                historyVisable);
+                                historyVisible);
                         }
-                        gfx.DrawRectangle(blackPen, upperGraphRect);
+                        gfx.DrawRectangle(forePen, upperGraphRect);
                         if (!overlayGraphs)
                         {
-                            gfx.DrawRectangle(blackPen, lowerGraphRect);
+                            gfx.DrawRectangle(forePen, lowerGraphRect);
                         }
                         // get chart ranges
 
-                        int lasIndex = chartDataStore.Count - 1;
+                        int lastIndex = chartDataStore.Count - 1;
                         // The newest sample provides the big background values and seeds the min
                         // and max search.
-                        Single currentElevation = chartDataStore[lasIndex].Z ?? 0;
+                        Single currentElevation = chartDataStore[lastIndex].Z ?? 0;
                         Single iminElevation = currentElevation;
                         Single imaxElevation = iminElevation;
-                        Single currentSpeed = chartDataStore[lasIndex].V ?? 0;
+                        Single currentSpeed = chartDataStore[lastIndex].V ?? 0;
                         Single iminSpeed = currentSpeed;
                         Single imaxSpeed = iminSpeed;
                         // Only when scrolling hides older samples are the ranges recomputed over
@@ -221,10 +220,8 @@ namespace GpsUtils
                         if (scrolling && numberToPlot < valuesCount)
                         {
                             // find min and max for displayed data;
-                            GpsCycleComputer.Plot.ChartDataItem vItem = chartDataStore[foreIndex];
-                            iminElevation = imaxElevation = iminElevation;
-                            iminSpeed = imaxSpeed = iminSpeed;
-                            for (int i = foreIndex; i < valuesCount; i++)
+                            GpsCycleComputer.Plot.ChartDataItem vItem = chartDataStore[firstIndex];
+                            for (int i = firstIndex; i < valuesCount; i++)
                             {
                                 vItem = chartDataStore[i];
                                 // Missing values are skipped, so gaps in the data do not pull the
@@ -239,7 +236,7 @@ namespace GpsUtils
                                 }
                                 if (vItem.V != null)
                                 {
-                                    if ((float)vItem.V < iminSpeed) iminSpeed = vItem.V??0;
+                                    if (vItem.V < iminSpeed) iminSpeed = vItem.V??0;
                                     else if (vItem.V > imaxSpeed)
                                     {
                                         imaxSpeed = vItem.V??0;
@@ -287,16 +284,16 @@ namespace GpsUtils
                                     // digits.
                                     Color lightGreenColor = Color.FromArgb(
                                         (int)(elevColor.R * 0.25 + backColor.R * 0.75),
-                                        (int)(greenPen.Color.G * 0.25 + backColor.G * 0.75),
-                                        (int)(greenPen.Color.B * 0.25 + backColor.B * 0.75)
+                                        (int)(elevColor.G * 0.25 + backColor.G * 0.75),
+                                        (int)(elevColor.B * 0.25 + backColor.B * 0.75)
                                     );
 
                                     Color speedColor = redPen.Color;
 
                                     Color lightRedColor = Color.FromArgb(
                                         (int)(speedColor.R * 0.25 + backColor.R * 0.75),
-                                        (int)(redPen.Color.G * 0.25 + backColor.G * 0.75),
-                                        (int)(redPen.Color.B * 0.25 + backColor.B * 0.75)
+                                        (int)(speedColor.G * 0.25 + backColor.G * 0.75),
+                                        (int)(speedColor.B * 0.25 + backColor.B * 0.75)
                                     );
 
                                     Rectangle upperGraphValueRect = upperGraphRect;
@@ -333,33 +330,33 @@ namespace GpsUtils
                             }
                         }
                         //
-                        Point[] Elevpoints = new Point[numberToPlot];
-                        Point[] Speedpoints = new Point[numberToPlot];
+                        Point[] elevationPoints = new Point[numberToPlot];
+                        Point[] speedPoints = new Point[numberToPlot];
                         // Spreads the visible samples evenly over numberToPlot points, never
                         // skipping less than one index per point.
                         float incrementInIndex =
-                            Math.Max(1.0f, ((float)valuesCount - (float)foreIndex) / (float)numberToPlot);
+                            Math.Max(1.0f, (float)(valuesCount - firstIndex) / numberToPlot);
                         for (int i = 0; i < numberToPlot; i++)
                         {
                             // Rounding can land on valuesCount when many samples are compressed.
-                            int currentIndex = (int)Math.Round(foreIndex + i * incrementInIndex);
+                            int currentIndex = (int)Math.Round(firstIndex + i * incrementInIndex);
                             GpsCycleComputer.Plot.ChartDataItem d = chartDataStore[currentIndex];
-                            Elevpoints[i] =GetCoordinates( 
+                            elevationPoints[i] =GetCoordinates( 
                                 numberToPlot, 
                                 iminElevation,
                                 imaxElevation,
                                 i, 
                                 d.Z, 
                                 upperGraphRect);
-                            Speedpoints[i] = GetCoordinates( numberToPlot,
+                            speedPoints[i] = GetCoordinates( numberToPlot,
                                 iminSpeed, 
                                 imaxSpeed, 
                                 i, 
                                 d.V, 
                                 lowerGraphRect);
                         }
-                        DrawPoints(numberToPlot, Elevpoints, gfx, greenPen );//elevation
-                        DrawPoints(numberToPlot, Speedpoints, gfx, redPen);//speed
+                        DrawPoints(numberToPlot, elevationPoints, gfx, greenPen );//elevation
+                        DrawPoints(numberToPlot, speedPoints, gfx, redPen);//speed
                         // Disposes the Graphics passed in, so the caller must not draw with it
                         // again.
                         gfx.Dispose();

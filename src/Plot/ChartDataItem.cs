@@ -2,17 +2,17 @@ namespace GpsCycleComputer.Plot
 {
     public class ChartDataItem
     {
-        float? cg;
-        float? ch;
-        ushort ci;
+        float? paceOrSpeed;
+        float? elevation;
+        ushort secondsSinceFirst;
 
         /// <summary>
         /// Speed or pace in the units required for display
         /// </summary>
         public float ? V
         {
-            get { return cg; }
-            set { cg = value; }
+            get { return paceOrSpeed; }
+            set { paceOrSpeed = value; }
         }
 
         /// <summary>
@@ -20,8 +20,8 @@ namespace GpsCycleComputer.Plot
         /// </summary>
         public float ? Z
         {
-            get { return ch; }
-            set { ch = value; }
+            get { return elevation; }
+            set { elevation = value; }
         }
 
         /// <summary>
@@ -29,8 +29,8 @@ namespace GpsCycleComputer.Plot
         /// </summary>
         public ushort T
         {
-            get { return ci; }
-            set { ci = value; }
+            get { return secondsSinceFirst; }
+            set { secondsSinceFirst = value; }
         }
  
 

@@ -53,10 +53,10 @@ namespace GpsCycleComputer.Plot
             if (latestPosition.Speed != null)
             {
                 double speedInUnitsPerHour = ConversionTools.ConvertSpeedToLocalUnitPerHourSpeed(latestPosition.Speed.SpeedMPerS);
-                double afterMdiCheckSpeedInUnitsPerHour = KeepSpeedInDisplayRange(speedInUnitsPerHour);
-                double cheat = ConversionTools.ConvertSpeedUnitsPerHourToPaceOrSpeed(
-                    _sportOptions, afterMdiCheckSpeedInUnitsPerHour);
-                vel = (float)cheat;
+                double speedInDisplayRangeUnitsPerHour = KeepSpeedInDisplayRange(speedInUnitsPerHour);
+                double paceOrSpeed = ConversionTools.ConvertSpeedUnitsPerHourToPaceOrSpeed(
+                    _sportOptions, speedInDisplayRangeUnitsPerHour);
+                vel = (float)paceOrSpeed;
             }
 
             float? elevation = null;
