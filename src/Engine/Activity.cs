@@ -10,7 +10,7 @@ namespace GpsCycleComputer.Engine
     /// </summary>
     public class Activity : GPSSourceObserver, IActivity
     {
-        private const double KnotsPerMetrePerSecond = 1.94384449244060475;
+        internal const double KnotsPerMetrePerSecond = 1.94384449244060475;
         private DateTime _startTime;
         private MinimalPointRecord _lastPointSeen;
 

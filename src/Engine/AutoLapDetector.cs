@@ -73,22 +73,22 @@ namespace GpsCycleComputer.Engine
 
                     double ratio = distanceUntilNewLap / distanceToLastP;
 
-                    // we need a psuedopos.
-                    TimestampedGPSPosition tpsPos = CreatePseudoPosition(pos1, LastSeenPosition, ratio);
+                    // we need a pseudo position.
+                    TimestampedGPSPosition pseudoPosition = CreatePseudoPosition(pos1, LastSeenPosition, ratio);
                     if(PositionSeen != null) {
-                        PositionSeen.Invoke(tpsPos);
+                        PositionSeen.Invoke(pseudoPosition);
                     }
 
                     PipelineTrace.Trace(this.GetType(), "new lap");
                     if (LapObserved != null)
                     {
-                        LapObserved.Invoke(tpsPos.MachineTimeUTC);
+                        LapObserved.Invoke(pseudoPosition.MachineTimeUTC);
                     }
 
                     // send again to ensure normal position updates occur after lap happens.. so meters can stop
                     if (PositionSeen != null)
                     {
-                        PositionSeen.Invoke(tpsPos);
+                        PositionSeen.Invoke(pseudoPosition);
                     }
                 }
             }

@@ -27,10 +27,9 @@ namespace GpsCycleComputer.Engine
         {
             get
             {
-                int ddt = Environment.TickCount;
                 // Subtracting in int keeps the difference right across the tick counter's wrap,
                 // for gaps under about 24.8 days.
-                return StartDateTime.AddMilliseconds(ddt - StartTickCount);
+                return StartDateTime.AddMilliseconds(Environment.TickCount - StartTickCount);
             }
         }
     }

@@ -28,9 +28,7 @@ namespace GpsCycleComputer.Engine
         void tickSource_Tick(object sender, EventArgs e)
         {
             DateTime now = DateTimeSource.UtcNow;
-            GpsPosition p = null;
-            
-            p = ReadGpsPosition();
+            GpsPosition p = ReadGpsPosition();
             if (p != null)
             {
                 _timeLastRead = now;

@@ -78,7 +78,7 @@ namespace GpsCycleComputer.Engine
 			// after both exist.
 			_autoLapDetector.SetActivity(_activity);
 			
-			_batteryLevelShutdownController= new BatteryLevelShutdownController(GpsCycleComputer.Options.AllOptions.Instance.GPSOptions.StopGPSIfLessThanPercent, 60000);
+			_batteryLevelShutdownController= new BatteryLevelShutdownController(options.GPSOptions.StopGPSIfLessThanPercent, 60000);
 			_batteryLevelShutdownController.LowLevelShutdown+= new LowLevelShutdownHandler(_batteryLevelShutdownController_LowLevelShutdown);			
 		}
 
@@ -144,7 +144,7 @@ namespace GpsCycleComputer.Engine
 
 		public string FullPathedFileName
 		{
-			get { return _fileName; ; }
+			get { return _fileName; }
 			private set { _fileName= value; }
 		}
 		#region IDisposable Members
@@ -153,7 +153,7 @@ namespace GpsCycleComputer.Engine
 		{
 			Dispose(true);
 			// This object will be cleaned up by the Dispose method.
-			// Therefore, you should call GC.SupressFinalize to
+			// Therefore, you should call GC.SuppressFinalize to
 			// take this object off the finalization queue 
 			// and prevent finalization code for this object
 			// from executing a second time.

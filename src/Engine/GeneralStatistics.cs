@@ -98,7 +98,7 @@ namespace GpsCycleComputer.Engine
 
         public GeneralStatistics Clone()
         {
-            GeneralStatistics newStats = new GeneralStatistics()
+            return new GeneralStatistics()
             {
                 ElevationGainM = this.ElevationGainM,
                 ElevationLossM = this.ElevationLossM,
@@ -108,7 +108,6 @@ namespace GpsCycleComputer.Engine
                 TotalMovingTimeSeconds = this.TotalMovingTimeSeconds,
                 TotalTimeSeconds = this.TotalTimeSeconds
             };
-            return newStats;
         }
     }
 }

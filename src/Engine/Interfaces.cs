@@ -144,7 +144,7 @@ internal class SpeedPatchupStage : GPSSourceObserver, IGPSSource
             {
                 double metresPerSecond = distanceCovered / duration;
                 // Metres per second to knots. Example: 5 m/s is about 9.72 knots.
-                double knots = metresPerSecond * 1.94384449244060475;
+                double knots = metresPerSecond * Activity.KnotsPerMetrePerSecond;
                 newPosition.Position.Speed = (float)knots;
             }
         }

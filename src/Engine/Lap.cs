@@ -63,7 +63,7 @@ namespace GpsCycleComputer.Engine
             get
             {
                 // Works on a clone so adding live elapsed time never alters the stored statistics.
-                GeneralStatistics statisticz = this.Statistics.Clone();
+                GeneralStatistics statistics = this.Statistics.Clone();
                 // now let's update the time stats
                 if (!IsPaused)
                 {
@@ -72,18 +72,18 @@ namespace GpsCycleComputer.Engine
                     if (null == t1)
                     {
                         // no points yet
-                        return statisticz;
+                        return statistics;
                     }
                     DateTime machineTimeNowUtc = DateTimeSource.UtcNow;
                     // Extends moving and total time from the last fix up to now, e.g. last fix 4 s
                     // ago adds 4 s to both.
                     double differenceTotalSeconds = (machineTimeNowUtc - t1.MachineUTCTimestamp).TotalSeconds;
 
-                    statisticz.TotalMovingTimeSeconds += differenceTotalSeconds;
-                    statisticz.TotalTimeSeconds += differenceTotalSeconds;
+                    statistics.TotalMovingTimeSeconds += differenceTotalSeconds;
+                    statistics.TotalTimeSeconds += differenceTotalSeconds;
                 }
 
-                return statisticz;
+                return statistics;
             }
         }
         #endregion
@@ -168,15 +168,14 @@ namespace GpsCycleComputer.Engine
 
         public MinimalPointRecord GetLastPointSeen()
         {
-            int tracksCount = this.Tracks.Count;
-            int count = tracksCount - 1;
+            int lastIndex = this.Tracks.Count - 1;
 
-            if (count < 0)
+            if (lastIndex < 0)
             {
                 return null;
             }
 
-            return this.Tracks[count].GetLastPointSeen();
+            return this.Tracks[lastIndex].GetLastPointSeen();
         }
 
         #endregion

@@ -29,7 +29,7 @@ namespace GpsCycleComputer.Engine
         /// Constructs a new observer of the given GPS Source.
         /// 
         /// The constructor will register this observer with the source, 
-        /// so it will begin receiving notificaitons as soon as it has been created.
+        /// so it will begin receiving notifications as soon as it has been created.
         /// </summary>
         /// <param name="source"></param>
         public RawGPSObserver(IGPSSource source)
