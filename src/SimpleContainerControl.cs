@@ -116,11 +116,11 @@ namespace GpsCycleComputer
         public void ShowNext() { SelectedIndex++; }
         public void ShowPrevious() { SelectedIndex--; }
 
-        public void ApplyCustomColours(Color foColor, Color boColor)
+        public void ApplyCustomColours(Color foColor, Color bkColor)
         {
             labelTitle.ForeColor = foColor;
-            labelTitle.BackColor = boColor;
-            panelSubControls.BackColor = boColor;
+            labelTitle.BackColor = bkColor;
+            panelSubControls.BackColor = bkColor;
         }
     }
 }

@@ -48,7 +48,7 @@ namespace GpsCycleComputer.Options
                 _SportSpecificOptions = new Dictionary<SportType, SportSpecificOptions>();
                 foreach (SportSpecificOptions so in SportSpecificOptionsForSerialization)
                 {
-                    _SportSpecificOptions[(SportType)so.SportType] = so;
+                    _SportSpecificOptions[so.SportType] = so;
                 }
             }
             return _SportSpecificOptions;
@@ -61,7 +61,7 @@ namespace GpsCycleComputer.Options
             // list so that it is saved.
             if (!list.ContainsKey(sportType))
             {
-                var so = new SportSpecificOptions((SportType)sportType);
+                var so = new SportSpecificOptions(sportType);
                 list[sportType] = so;
                 SportSpecificOptionsForSerialization.Add(so);
             }
@@ -141,9 +141,8 @@ namespace GpsCycleComputer.Options
 
         public static string GetConfigPath()
         {
-            string fileName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            string abs_path = PathBuilder.PathFromDirectoryAndName(fileName, "lanratra.config");
-            return abs_path;
+            string exeDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
+            return PathBuilder.PathFromDirectoryAndName(exeDir, "lanratra.config");
         }
 
         /// <summary>

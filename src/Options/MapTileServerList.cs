@@ -84,8 +84,7 @@ namespace GpsCycleComputer.Options
         public static string GetConfigPath()
         {
             string currentDir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            string mcp = PathBuilder.PathFromDirectoryAndName(currentDir, "mapservers.config");
-            return mcp;
+            return PathBuilder.PathFromDirectoryAndName(currentDir, "mapservers.config");
         }
     }
 }

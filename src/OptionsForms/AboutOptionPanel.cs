@@ -15,7 +15,7 @@ namespace GpsCycleComputer.OptionsForms
         private PictureBox pictureBoxTitle;
         private Panel panel1;
         private Label label1;
-        private MainOptionsForm ff;
+        private MainOptionsForm optionsParent;
 
         protected override void Dispose(bool disposing)
         {
@@ -129,8 +129,8 @@ namespace GpsCycleComputer.OptionsForms
         // ----------------------------------------------------
         public MainOptionsForm OptionsParent
         {
-            set { this.ff = value; }
-            get { return ff; }
+            set { this.optionsParent = value; }
+            get { return optionsParent; }
         }
         // ----------------------------------------------------
         public void ApplyColors(Color foColor, Color bkColor)

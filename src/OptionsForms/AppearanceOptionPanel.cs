@@ -68,16 +68,16 @@ namespace GpsCycleComputer.OptionsForms
 		}
 
 		/// <summary>
-		/// Clears first, so calling this again does not duplicate entries. The item equal to p is
-		/// selected, and if p matches no name the combo stays at index -1.
+		/// Clears first, so calling this again does not duplicate entries. The item equal to
+		/// colorName is selected, and if it matches no name the combo stays at index -1.
 		/// </summary>
-		private void FillColorCombo(ComboBox combo, string p)
+		private void FillColorCombo(ComboBox combo, string colorName)
 		{
 			combo.Items.Clear();
 			foreach (string clr in ColorList.ColorNames)
 			{
 				combo.Items.Add(clr);
-				if (clr == p)
+				if (clr == colorName)
 				{
 					combo.SelectedIndex = combo.Items.Count - 1;
 				}

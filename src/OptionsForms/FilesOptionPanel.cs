@@ -85,11 +85,11 @@ namespace GpsCycleComputer.OptionsForms
         /// <summary>
         /// Set by the owning options form; not read anywhere in this class.
         /// </summary>
-        MainOptionsForm gs;
+        MainOptionsForm optionsParent;
         public MainOptionsForm OptionsParent
         {
-            set { gs = value; }
-            get { return gs; }
+            set { optionsParent = value; }
+            get { return optionsParent; }
         }
 
         public void ApplyColors(Color foColor, Color bkColor)

@@ -231,11 +231,11 @@ namespace GpsCycleComputer.OptionsForms
 		{
 			get
 			{
-				return this.fg;
+				return this.optionsParent;
 			}
 			set
 			{
-				this.fg = value;
+				this.optionsParent = value;
 			}
 		}
 
@@ -246,6 +246,6 @@ namespace GpsCycleComputer.OptionsForms
 
 		#endregion
 
-		private MainOptionsForm fg;
+		private MainOptionsForm optionsParent;
 	}
 }

@@ -130,8 +130,8 @@ namespace GpsCycleComputer.OptionsForms
 
 	    #region IOptionPanel Members
 	    public System.Windows.Forms.Control Control { get { return this; } }
-	    private MainOptionsForm frm = null;
-	    public MainOptionsForm OptionsParent { get { return frm; } set { frm = value; } }
+	    private MainOptionsForm optionsParent = null;
+	    public MainOptionsForm OptionsParent { get { return optionsParent; } set { optionsParent = value; } }
 	    #endregion
 
         public void ApplyColors(Color foColor, Color bkColor)
@@ -152,8 +152,8 @@ namespace GpsCycleComputer.OptionsForms
         private void comboBoxAccuracy_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // Every listed accuracy is a whole number of metres, so this cast drops nothing.
-            int accu = (int)SimpleComboBoxItem.SelectedComboBoxValue(comboBoxAccuracy);
-            AllOptions.Instance.GPSOptions.RequiredHorizontalAccuracyM = accu;
+            int accuracyM = (int)SimpleComboBoxItem.SelectedComboBoxValue(comboBoxAccuracy);
+            AllOptions.Instance.GPSOptions.RequiredHorizontalAccuracyM = accuracyM;
         }
 
         private void comboBoxPauseSensitivity_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -231,7 +231,7 @@ namespace GpsCycleComputer.OptionsForms
             checkBoxShowName.Checked = AllOptions.Instance.FileLocations.PromptForLocationNameOnLap;           
         }
 
-        #region IOptionsPanel Members
+        #region IOptionPanel Members
 
         public Control Control
         {

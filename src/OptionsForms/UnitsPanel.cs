@@ -71,9 +71,7 @@ namespace GpsCycleComputer.OptionsForms
 
         private void nupElevation_ValueChanged(object sender, EventArgs e)
         {
-            int val = (int)nupElevation.Value;
-            AllOptions.Instance.ElevationOptions.ManualElevationCorrectionMetres = val;
-            return;
+            AllOptions.Instance.ElevationOptions.ManualElevationCorrectionMetres = (int)nupElevation.Value;
         }
 
         #region IOptionPanel Members
