@@ -41,18 +41,18 @@ namespace GpsCycleComputer
         GpsUtils.MapUtil mapUtil = new GpsUtils.MapUtil();
 
 
-        DataStore cs = null;
+        DataStore currentDataStore = null;
         public DataStore CurrentDataStore
         {
-            get { return cs; }
-            set { cs = value; }
+            get { return currentDataStore; }
+            set { currentDataStore = value; }
         }
 
-        DataStore ct = null;
+        DataStore courseDataStore = null;
         public DataStore CourseDataStore
         {
-            get { return ct; }
-            set { ct = value; }
+            get { return courseDataStore; }
+            set { courseDataStore = value; }
         }
         #endregion
 

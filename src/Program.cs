@@ -83,13 +83,13 @@ namespace GpsCycleComputer
                 AllOptions.Instance.SelfTest();
                 Language.LocalText.CheckDynamic();
                 {
-                    string configFilex = ActivityLog.GetConfigPath();
+                    string logFile = ActivityLog.GetConfigPath();
                     try
                     {
                         XmlSerializer xs;
-                        if (File.Exists(configFilex))
+                        if (File.Exists(logFile))
                         {
-                            using (StreamReader sr = new StreamReader(configFilex))
+                            using (StreamReader sr = new StreamReader(logFile))
                             {
                                 xs = new XmlSerializer(typeof(ActivityLog));
                                 ActivityLog.Instance = (ActivityLog)xs.Deserialize(sr);
@@ -113,10 +113,10 @@ namespace GpsCycleComputer
         /// </summary>
         static void ActivityLog_Change(object sender, EventArgs e)
         {
-            string configFilex = ActivityLog.GetConfigPath();
+            string logFile = ActivityLog.GetConfigPath();
             try
             {
-                using (StreamWriter sw = new StreamWriter(configFilex))
+                using (StreamWriter sw = new StreamWriter(logFile))
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(ActivityLog));
                     xs.Serialize(sw, ActivityLog.Instance);

@@ -18,9 +18,7 @@ namespace GpsCycleComputer
         public StartForm()
         {
             InitializeComponent();
-            System.Reflection.Assembly myMethodAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-            string strAssemblyPath = "GpsCycleComputer.Graphics.runsat.png";
-            pictureBox1.Image = GpsCycleComputer.Utils.ImageLoader.LoadImage(strAssemblyPath);
+            pictureBox1.Image = GpsCycleComputer.Utils.ImageLoader.LoadImage("GpsCycleComputer.Graphics.runsat.png");
 
             UpdateSport();
             // ColorAll gives every control a white foreground on black, so the icon panels are set

@@ -172,11 +172,10 @@ public class BaseDetails
         get
         {
             int hrs = (int)Math.Floor(TotalMovingTimeSeconds / 3600.0);
-            double localVariable = (TotalMovingTimeSeconds - hrs * 3600);
-            int mins = (int)Math.Floor(localVariable / 60.0);
-            int secs = (int)Math.Floor(localVariable - (mins * 60.0));
-            string diff = hrs.ToString() + ":" + mins.ToString("00") + ":" + secs.ToString("00");
-            return diff;
+            double secondsPastHour = (TotalMovingTimeSeconds - hrs * 3600);
+            int mins = (int)Math.Floor(secondsPastHour / 60.0);
+            int secs = (int)Math.Floor(secondsPastHour - (mins * 60.0));
+            return hrs.ToString() + ":" + mins.ToString("00") + ":" + secs.ToString("00");
         }
     }
 
@@ -302,7 +301,7 @@ public class ActivityLog
                 if (newLap.TotalDistanceM == 0
                 && newLap.TotalMovingTimeSeconds == 0
                 && (string.IsNullOrEmpty(newLap.EndOfLapName)))
-                    break; // the last lap could be empty we don't seralise this lap
+                    break; // the last lap could be empty we don't serialise this lap
             }
 
             details.Laps.Add(newLap);
@@ -319,17 +318,14 @@ public class ActivityLog
     /// </summary>
     internal static string GetConfigPath()
     {
-        string log = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
+        string exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
 
-        string path = PathBuilder.PathFromDirectoryAndName(log, "lanratra.log");
-
-        return path;
+        return PathBuilder.PathFromDirectoryAndName(exeDir, "lanratra.log");
     }
 
     internal static ActivityLog Default()
     {
-        ActivityLog result = new ActivityLog();
-        return result;
+        return new ActivityLog();
     }
 
     /// <summary>

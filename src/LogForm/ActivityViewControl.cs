@@ -221,7 +221,7 @@ namespace GpsCycleComputer.LogForm
                     // The viewer is disposed as soon as the modal dialog returns.
                     using (PhotoViewer photoViewer = new PhotoViewer())
                     {
-                        photoViewer.Inititialize(_activity);
+                        photoViewer.Initialize(_activity);
                         GpsCycleComputer.Utils.FormTools.ShowDialogChild(this, photoViewer);
                     }
                 }

@@ -44,11 +44,11 @@ namespace GpsCycleComputer.LogForm
 
         /// <summary>
         /// Image index must equal (int)SportType, since ShowLog sets ImageIndex from the enum; the
-        /// loop therefore adds images in enum order, stopping before value 11.
+        /// loop therefore adds images in enum order, stopping before Last.
         /// </summary>
         private void SetupImageList()
         {
-            for (SportType t = SportType.RoadCycling; (int)t < 11; t = t + 1)
+            for (SportType t = SportType.RoadCycling; t < SportType.Last; t = t + 1)
             {
                 AddToImageList(t);
             }

@@ -188,7 +188,7 @@ namespace GpsCycleComputer.LogForm
 
         // Public Methods (1)
 
-        public void Inititialize(ActivityDetails details)
+        public void Initialize(ActivityDetails details)
         {
             _details = details;
         }
@@ -240,8 +240,8 @@ namespace GpsCycleComputer.LogForm
                         int newWidth = (int)(ratio * source.Width);
                         int newHeight = (int)(ratio * source.Height);
 
-                        int left = ((int)pictureBox.Width - newWidth) / 2;
-                        int top = ((int)pictureBox.Height - newHeight) / 2;
+                        int left = (pictureBox.Width - newWidth) / 2;
+                        int top = (pictureBox.Height - newHeight) / 2;
 
                         Rectangle dest = new Rectangle(left, top, newWidth, newHeight);
                         Rectangle source1 = new Rectangle(0, 0, source.Width, source.Height);
@@ -279,7 +279,7 @@ namespace GpsCycleComputer.LogForm
 
         private void ShowNext(int increment)
         {
-            // Inititialize must be called before the form loads, since _details is read here.
+            // Initialize must be called before the form loads, since _details is read here.
             if (!_details.HasPhotos)
             {
                 this.Close();

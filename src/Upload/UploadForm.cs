@@ -23,7 +23,7 @@ namespace GpsCycleComputer.Upload
             // MUST call this here
             this.InitializeComponent();
             PanelUtils.ColorAll(this, System.Drawing.Color.White, System.Drawing.Color.Black);
-            pictureBoxNo.Image =  (System.Drawing.Image)ImageLoader.LoadImage("GpsCycleComputer.Graphics.sunflowerfull.png");
+            pictureBoxNo.Image = ImageLoader.LoadImage("GpsCycleComputer.Graphics.sunflowerfull.png");
             labelMessage.Text = LocalText.Get("Pleasewait");
             timer1.Interval = 1000;
             timer1.Enabled = true;

@@ -232,7 +232,7 @@ namespace GpsCycleComputer.UtilForm
             this.Extensions = new List<String>();
             this.Extensions.Add("*.*");
 
-            this.Load += new EventHandler(SelectDirectoryForm_Load);
+            this.Load += new EventHandler(SelectFileForm_Load);
 
             Color foColour = AllOptions.Instance.AppearanceOptions.ForeColor;
             Color bkColour = AllOptions.Instance.AppearanceOptions.BackColor;
@@ -248,9 +248,8 @@ namespace GpsCycleComputer.UtilForm
             LanratraFormCommon.WireUpLanratraForm(this);
         }
 
-        private void SelectDirectoryForm_Load(object sender, EventArgs e)
+        private void SelectFileForm_Load(object sender, EventArgs e)
         {
-            Assembly a = Assembly.GetExecutingAssembly();
             this.buttonYes.BackgroundImage = ImageLoader.LoadImage("GpsCycleComputer.Graphics.tick.png");
             this.buttonNo.BackgroundImage = ImageLoader.LoadImage("GpsCycleComputer.Graphics.cross.png");
 
@@ -346,7 +345,6 @@ namespace GpsCycleComputer.UtilForm
                 && this.listBoxFolders.SelectedIndex >= 0)
             {
                 DialogResult = DialogResult.OK;
-                StringBuilder fileToShow = new StringBuilder();
 
                 // The list shows only file names, so the full path is rebuilt from the same
                 // directory the list was read from.

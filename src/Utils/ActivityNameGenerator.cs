@@ -37,34 +37,34 @@ namespace GpsCycleComputer.Utils
         /// </summary>
         public static string Generate(SportType type)
         {
-            string currentMonthCounter = string.Empty;
+            string twoDigits;
             string newFileName = SportTypeHelper.ShortName(type);
 
             DateTime currentTime = DateTime.Now;
 
             // naming convention: <sport>yymmdd_hhmmss.lanratra
-            currentMonthCounter = AtLeastTwoDigits(currentTime.Year - 2000);
-            newFileName += currentMonthCounter;
+            twoDigits = AtLeastTwoDigits(currentTime.Year - 2000);
+            newFileName += twoDigits;
 
-            currentMonthCounter = AtLeastTwoDigits(currentTime.Month);
-            newFileName += currentMonthCounter;
+            twoDigits = AtLeastTwoDigits(currentTime.Month);
+            newFileName += twoDigits;
 
-            currentMonthCounter = AtLeastTwoDigits(currentTime.Day);
-            newFileName += currentMonthCounter;
+            twoDigits = AtLeastTwoDigits(currentTime.Day);
+            newFileName += twoDigits;
 
-            currentMonthCounter = AtLeastTwoDigits(currentTime.Hour);
-            newFileName += "_" + currentMonthCounter;
+            twoDigits = AtLeastTwoDigits(currentTime.Hour);
+            newFileName += "_" + twoDigits;
 
-            currentMonthCounter = AtLeastTwoDigits(currentTime.Minute);
-            newFileName += currentMonthCounter;
+            twoDigits = AtLeastTwoDigits(currentTime.Minute);
+            newFileName += twoDigits;
 
-            currentMonthCounter = AtLeastTwoDigits(currentTime.Second);
-            newFileName += currentMonthCounter;
+            twoDigits = AtLeastTwoDigits(currentTime.Second);
+            newFileName += twoDigits;
 
             newFileName += ".lanratra";
 
             string dir;
-            // If no directory provided in configuration file Ioperator
+            // If no directory is provided in the configuration file,
             // files are saved to top level of file system, errors out 
             // when the path starts with '\' before appending filename
             // so fix here.

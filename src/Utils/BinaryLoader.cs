@@ -32,8 +32,7 @@ namespace GpsCycleComputer.Utils
                 
                     // Reads the whole file at once, so its length must fit in an int.
                     byte[] readBinary = br.ReadBytes((int)fs.Length);
-                    string s = Convert.ToBase64String(readBinary);
-                    return s;
+                    return Convert.ToBase64String(readBinary);
                 }
             }
 

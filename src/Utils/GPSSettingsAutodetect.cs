@@ -19,9 +19,9 @@ namespace GpsCycleComputer.Utils
 
             try
             {
-                using (RegistryKey intermediateDriverUs = Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\GPS Intermediate Driver\\Multiplexer\\ActiveDevice", false))
+                using (RegistryKey activeDeviceKey = Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\GPS Intermediate Driver\\Multiplexer\\ActiveDevice", false))
                 {
-                    int val = (int)intermediateDriverUs.GetValue("Index");
+                    int val = (int)activeDeviceKey.GetValue("Index");
                     if (val >= 1 && val <= 14)
                     {
                         res.Port = (GPSOptions.ComPort)val;

@@ -46,7 +46,7 @@ namespace GpsCycleComputer.Utils
 
                 if (FailedRequestedFiles.TryGetValue(request.Url, out stamp))
                 {
-                    if ((DateTime.Now-stamp).TotalSeconds<60) // to be on the savee side ....
+                    if ((DateTime.Now-stamp).TotalSeconds<60) // to be on the safe side ....
                         return;
                 }
                 // Once there are more than 200 entries the whole map is cleared, so failed URLs

@@ -138,7 +138,7 @@ namespace GpsCycleComputer.Utils
     public delegate string StringFormatter(double value);
 
     /// <summary>
-    /// Draws a 'stlye' dial with various ticks and values. 
+    /// Draws a 'style' dial with various ticks and values. 
     /// </summary>
 
         public static void DrawDashboardArc(
@@ -193,7 +193,7 @@ namespace GpsCycleComputer.Utils
             Point pivotPoint = new Point(left + width / 2, top + radius + toPivotGap);
             // Draws the two end lines of the dial at the arc's start and end angles, a few pixels
             // below the pivot.
-            using (Pen smallArrow1 = new Pen(mediumTickColor, (float)5))
+            using (Pen smallArrow1 = new Pen(mediumTickColor, 5))
             {
                 int radiusOfArrow1 = (radius + toPivotGap/2);
                 Point centreOfArrow1 = new Point(pivotPoint.X, pivotPoint.Y+5);
@@ -208,11 +208,10 @@ namespace GpsCycleComputer.Utils
                 // Tick sets are drawn from finest to coarsest so longer ticks are painted over
                 // shorter ones at shared values.
                 List<double> colInfo = ChooseVeryMinorTickMarks(rangeMin, rangeMax);
-                using (Pen smallTick = new Pen(smallTickColor, (float)smallTickLineWidth))
+                using (Pen smallTick = new Pen(smallTickColor, smallTickLineWidth))
                 {
-                foreach (double v in colInfo)
+                foreach (double val in colInfo)
                 {
-                    double val = (double)v;
                     double currAngle = CalculateAngle(arcStart, arcAngleToDraw, rangeMin, curRange, val);
                     Point smallTick1 = CalcPointPosition(pivotPoint, currAngle, radius - smallTickWidth);
                     Point smallTick2 = CalcPointPosition(pivotPoint, currAngle, radius);
@@ -224,12 +223,11 @@ namespace GpsCycleComputer.Utils
             {
                 List<double> colInfo = ChooseMinorTickMarks(rangeMin, rangeMax);
 
-                using (Pen minorTick = new Pen(largeTickColor, (float)largeTickLineWidth))
+                using (Pen minorTick = new Pen(largeTickColor, largeTickLineWidth))
                 {
 
-                    foreach (double v in colInfo)
+                    foreach (double val in colInfo)
                     {
-                        double val = (double)v;
                         double currAngle = CalculateAngle(arcStart, arcAngleToDraw, rangeMin, curRange, val);
                         Point a = CalcPointPosition(pivotPoint, currAngle, radius - 10);
                         Point c = CalcPointPosition(pivotPoint, currAngle, radius);
@@ -244,17 +242,16 @@ namespace GpsCycleComputer.Utils
             {
             	List<double> colInfo = ChooseMajorTickMarks(rangeMin, rangeMax);
                 
-                using (Pen largeTick = new Pen(minorTickColor, (float)majorTickLineWidth))
+                using (Pen largeTick = new Pen(minorTickColor, majorTickLineWidth))
                 {
-                    using (Font valueFont = new Font("Arial", (float)10, FontStyle.Regular))
+                    using (Font valueFont = new Font("Arial", 10F, FontStyle.Regular))
                     {
                     using (Brush valueBrush = new SolidBrush(valueLabelColor))
                     {
                     
-                    foreach (double v in colInfo)
+                    foreach (double val in colInfo)
                     {
 
-                        double val = (double)v;
                     	double currAngle = CalculateAngle(arcStart, arcAngleToDraw, rangeMin, curRange, val);
 
 
@@ -281,7 +278,7 @@ namespace GpsCycleComputer.Utils
 
             // The current value needle is painted before the average one, so the thinner average
             // line stays visible on top.
-            using (Pen curBackgroundValue = new Pen(currValueColor, (float)curValueBackgroundWidth))
+            using (Pen curBackgroundValue = new Pen(currValueColor, curValueBackgroundWidth))
             {
                 int a = curValueBackgroundWidth / 2;
                 double currAngle = CalculateAngle(arcStart, arcAngleToDraw, rangeMin, curRange, currentValue);
@@ -297,7 +294,7 @@ namespace GpsCycleComputer.Utils
                     g.FillEllipse(b, r2);
                 }
             }
-            using (Pen aveValuePen = new Pen(aveValueColor, (float)aveValueWidth))
+            using (Pen aveValuePen = new Pen(aveValueColor, aveValueWidth))
             {
                 double currAngle = CalculateAngle(arcStart, arcAngleToDraw, rangeMin, curRange, averageValue);
                 // The average needle is only half the radius long, which keeps it distinct from
