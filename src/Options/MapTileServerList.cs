@@ -83,8 +83,8 @@ namespace GpsCycleComputer.Options
         /// </summary>
         public static string GetConfigPath()
         {
-            string currentDir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            return PathBuilder.PathFromDirectoryAndName(currentDir, "mapservers.config");
+            string exeDir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
+            return PathBuilder.PathFromDirectoryAndName(exeDir, "mapservers.config");
         }
     }
 }
